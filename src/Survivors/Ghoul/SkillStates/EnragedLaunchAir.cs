@@ -1,0 +1,167 @@
+using System;
+using EntityStates;
+using RoR2;
+using UnityEngine;
+using EntityStates.Merc;
+
+namespace GhoulMod.Survivors.Ghoul.SkillStates
+{
+    public class EnragedLaunchAir : GenericCharacterMain
+    {
+        public float maxDuration = 3f;
+        public GameObject indicatorPrefab = GhoulAssets.altSlamIndicator;
+        private GameObject indicatorInstance;
+        public static float initialPullSpeed = 10f;
+        public static float finalPullSpeed = 4f;
+
+        public const float range = 150f;
+        private float distance;
+        private float angle;
+        private float clampedAngle;
+        private bool slamNextFrame;
+        private bool hasStaredPull;
+        private float pullSpeed;
+
+        Ray mond;
+        float angle2;
+
+        public override void OnEnter()
+        {
+            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            angle2 = Vector3.Angle(Vector3.down, mond.direction);
+
+            if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
+            {
+                indicatorInstance = UnityEngine.Object.Instantiate(indicatorPrefab, hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point), Quaternion.Euler(hitInfo2.normal));
+
+                UpdateIndicator();
+                UpdateTentacles();
+                RecalculatePullSpeed();
+
+                Util.PlaySound("Play_Ghoul_Tendril_Grow", base.gameObject);
+
+                this.GetModelAnimator().SetBool("RotateTendrils", true);
+                this.GetModelAnimator().SetBool("isGrappling", true);
+
+                base.PlayAnimation("TentaclePitch, Additive", "TentaclePitch");
+                base.PlayAnimation("TentaclesDown, Override", "GrapplingTentacles");
+            }
+
+            base.OnEnter();
+        }
+
+        public override void Update()
+        {
+            base.Update();
+
+            if (!base.characterMotor.isGrounded && !hasStaredPull && indicatorInstance)
+            {
+                UpdateIndicator();
+            }
+
+            if (indicatorInstance) UpdateTentacles();
+        }
+
+        public override void FixedUpdate()
+        {
+            base.FixedUpdate();
+
+            if (base.isAuthority && base.characterMotor)
+            {
+                if (indicatorInstance)
+                {
+                    RecalculatePullSpeed();
+
+                    if (base.fixedAge >= this.maxDuration || !KeyIsDown())
+                    {
+                        hasStaredPull = true;
+                    }
+
+                    if (hasStaredPull)
+                    {
+                        base.characterMotor.velocity = (indicatorInstance.transform.position - base.characterBody.corePosition).normalized * pullSpeed;
+                    } else
+                    {
+                        base.characterMotor.velocity.y = 2f;
+                    }
+
+                    if (slamNextFrame || base.characterMotor.Motor.GroundingStatus.IsStableOnGround || distance <= 2f)
+                    {
+                        outer.SetNextStateToMain();
+
+                    }
+
+                    
+                }
+                else
+                {
+                    outer.SetNextStateToMain();
+                }
+
+                
+            }
+        }
+
+        public override void OnExit()
+        {
+            this.GetModelAnimator().SetBool("RotateTendrils", false);
+            this.GetModelAnimator().SetBool("isGrappling", false);
+            this.GetModelAnimator().SetFloat("aimPitchCached", 0.5f);
+            if (indicatorInstance) EntityState.Destroy(indicatorInstance);
+            base.OnExit();
+            
+        }
+
+        private void UpdateTentacles()
+        {
+            distance = Vector3.Distance(base.characterBody.corePosition, indicatorInstance.transform.position);
+            angle = indicatorInstance.transform.position.y - base.characterBody.corePosition.y;
+            clampedAngle = ((angle / range) / 2) + 0.5f;
+            this.GetModelAnimator().SetFloat("aimPitchCached", clampedAngle);
+            this.GetModelAnimator().SetFloat("TendrilDistance", distance);
+        }
+
+        public override void HandleMovements()
+        {
+            if (!hasStaredPull)
+            {
+                base.HandleMovements();
+            }
+        }
+
+        void RecalculatePullSpeed()
+        {
+            pullSpeed = moveSpeedStat * Mathf.Lerp(initialPullSpeed, finalPullSpeed, base.fixedAge);
+        }
+
+        public void UpdateIndicator()
+        {
+            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            angle2 = Vector3.Angle(Vector3.down, mond.direction);
+
+            if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide) && angle2 <= 120f)
+            {
+                this.indicatorInstance.transform.position = hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point);
+                this.indicatorInstance.transform.rotation = Quaternion.Euler(hitInfo2.normal);
+            }
+        }
+
+        protected bool KeyIsDown()
+        {
+            return base.inputBank.skill3.down;
+        }
+
+        private void OnMovementHit(ref CharacterMotor.MovementHitInfo movementHitInfo)
+        {
+            this.slamNextFrame = true;
+            base.PlayCrossfade("FullBody, Override", "SlamAttack", 0.35f);
+
+            Util.PlaySound("Play_Ghoul_Slam_SFX", base.gameObject);
+        }
+
+        public override bool CanExecuteSkill(GenericSkill skillSlot)
+        {
+            return false;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using EntityStates;
+using RoR2;
+using RoR2.Projectile;
+using GhoulMod.Modules.Survivors;
+using GhoulMod.Modules.Components;
+using GhoulMod.Survivors.Ghoul.Components;
+using GhoulMod.Survivors.Ghoul.Content;
+
+namespace GhoulMod.Survivors.Ghoul.SkillStates
+{
+    public class GhoulTransitionMainBase : EntityStates.GenericCharacterMain
+    {
+        public bool isSkinKaneki
+        {
+            get
+            {
+                ModelSkinController component = GetModelTransform().GetComponent<ModelSkinController>();
+                if (Modules.Helpers.isLocalUserGhoul && component.skins[component.currentSkinIndex].nameToken.Contains("MASTERY"))
+                {
+                    return true;
+                }
+                return false;
+            }
+        }
+
+        public override bool CanExecuteSkill(GenericSkill skillSlot)
+        {
+            return false;
+        }
+    }
+}
