@@ -48,6 +48,6 @@ namespace GhoulMod.Survivors.Ghoul
             ContentAddition.AddItemTierDef(mutationTier);
         }
 
-        private static string prefix = Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_";
+        private static string prefix = GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_";
     }
 }

@@ -15,7 +15,7 @@ namespace GhoulMod.Survivors.Ghoul
         public static void AddGhoulTokens()
         {
             #region Ghoul
-            string prefix = Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_";
+            string prefix = GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_";
 
             string desc =
                 "The Ghoul is a frenzied mid-ranged melee survivor that enters a feral rage, influencing their abilities. What caused this warped evolution? Nonetheless it's hellbent on one goal: sate it's neverending hunger."
@@ -167,23 +167,23 @@ namespace GhoulMod.Survivors.Ghoul
 
             #region Achievements
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"), "Ghoul: Mastery");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"), "As Ghoul, beat the game or obliterate on Monsoon (or Higher).");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"), "Ghoul: Mastery");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"), "As Ghoul, beat the game or obliterate on Monsoon (or Higher).");
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"), "Ghoul: Grandmastery");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"), "As Ghoul, beat the game or obliterate on Typhoon (or Higher).");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"), "Ghoul: Grandmastery");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"), "As Ghoul, beat the game or obliterate on Typhoon (or Higher).");
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"), "Ghoul: I Am A...");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"), "As Ghoul, consume your doppelganger.");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"), "Ghoul: I Am A...");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"), "As Ghoul, consume your doppelganger.");
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"), "Ghoul: All You Can Eat");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"), "As Ghoul, devour 6 enemies with Feeding Frenzy in under 11 seconds");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"), "Ghoul: All You Can Eat");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"), "As Ghoul, devour 6 enemies with Feeding Frenzy in under 11 seconds");
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"), "Ghoul: Better to be hurt than hurt others");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"), "As Ghoul, store 1000 damage at once");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"), "Ghoul: Better to be hurt than hurt others");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"), "As Ghoul, store 1000 damage at once");
 
-            Language.Add(Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"), "Ghoul: Scarf it all");
-            Language.Add(Tokens.GetAchievementDescriptionToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"), "As Ghoul, reach the final boss within one minute of landing on the moon.");
+            Language.Add(Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"), "Ghoul: Scarf it all");
+            Language.Add(Tokens.GetAchievementDescriptionToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"), "As Ghoul, reach the final boss within one minute of landing on the moon.");
             #endregion
 
             #region Keywords
@@ -229,7 +229,7 @@ namespace GhoulMod.Survivors.Ghoul
             Language.Add(prefix + "ONE_EYE_KING_ITEM_DESCRIPTION", "The presence of [their eminence] radiates from within, invoke it's power as your own.");
 
             Language.Add(prefix + "VULTURE_ITEM_NAME", "Vulture Bone");
-            Language.Add(prefix + "TULTURE_ITEM_DESCRIPTION", "The presence of [their eminence] radiates from within, invoke it's power as your own.");
+            Language.Add(prefix + "VULTURE_ITEM_DESCRIPTION", "The presence of [their eminence] radiates from within, invoke it's power as your own.");
 
             Language.Add(prefix + "THIRD_EYE_ITEM_NAME", "Third Eye");
             Language.Add(prefix + "THIRD_EYE_ITEM_DESCRIPTION", "Parasytic growth causing propetual pain in the host, let it fuel you.");

@@ -21,33 +21,33 @@ namespace GhoulMod.Survivors.Ghoul
         public static void Init()
         {
             masterySkinUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_masteryUnlockable",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_masteryUnlockable",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_masteryAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texMasteryAchievement"));
 
             grandMasterySkinUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_grandMasteryUnlockable",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_grandMasteryUnlockable",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_grandMasteryAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texGrandMasteryAchievement"));
 
             doppelgangerUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_unravelAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texCannibalSkin"));
 
             frenzyKillUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_frenzyKillAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texTantalizeIcon"));
 
             massiveBlockUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_massiveBlockAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texRetaliateIcon"));
 
             speedrunUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(
-                Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement",
-                Modules.Tokens.GetAchievementNameToken(Main.GhoulMod.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"),
+                GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement",
+                Modules.Tokens.GetAchievementNameToken(GhoulPlugin.DEVELOPER_PREFIX + "_GHOUL_speedrunAchievement"),
                 Modules.Characters.CharacterBase<GhoulSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texMasteryAchievement"));
         }
     }

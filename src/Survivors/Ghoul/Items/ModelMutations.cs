@@ -8,8 +8,6 @@ using R2API.Networking.Interfaces;
 using static GhoulMod.Survivors.Ghoul.GhoulSurvivor;
 using UnityEngine.AddressableAssets;
 using ILogger = UnityEngine.ILogger;
-using GhoulMod.Modules.Survivors;
-using GhoulMod.Survivors.Ghoul.SkillStates.Panic.Cast;
 using GhoulMod.Survivors.Ghoul.SkillStates;
 
 namespace GhoulMod.Survivors.Ghoul.Items

@@ -1,5 +1,5 @@
 using EntityStates.Brother.Weapon;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using ModdedEntityStates.Ghoul;
 using R2API.Networking;
 using R2API.Networking.Interfaces;

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using ModdedEntityStates.Ghoul;
 using EntityStates.GhoulMonster;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using R2API.Networking;
 using R2API.Networking.Interfaces;
 

@@ -1,6 +1,5 @@
 using EntityStates;
 using EntityStates.Commando;
-using GhoulMod.Survivors.Ghoul.Content;
 using RoR2;
 using RoR2.Orbs;
 using UnityEngine;

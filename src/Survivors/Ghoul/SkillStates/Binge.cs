@@ -1,5 +1,5 @@
 using EntityStates;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using R2API.Networking;
 using R2API.Networking.Interfaces;
 using RoR2;

@@ -7,7 +7,7 @@ using GhoulMod;
 using GhoulMod.Survivors.Ghoul;
 using R2API.Networking;
 using R2API.Networking.Interfaces;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 
 namespace GhoulMod.Survivors.Ghoul.SkillStates
 {

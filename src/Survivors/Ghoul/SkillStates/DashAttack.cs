@@ -1,7 +1,6 @@
 using EntityStates;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using GhoulMod.Survivors.Ghoul.Components;
-using GhoulMod.Survivors.Ghoul.Content;
 using R2API.Networking.Interfaces;
 using RoR2;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using EntityStates;
-using GhoulMod.Survivors.Ghoul.Content;
 using RoR2;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using EntityStates;
 using GhoulMod.Survivors.Ghoul.Components;
-using GhoulMod.Survivors.Ghoul.Content;
 using RoR2;
 using RoR2.Skills;
 using System;

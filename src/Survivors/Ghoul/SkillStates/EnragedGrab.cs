@@ -6,7 +6,7 @@
  */
 using EntityStates;
 using GhoulMod.Modules.BaseStates;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using GhoulMod.Survivors.Ghoul.SkillStates.Cling;
 using R2API.Networking.Interfaces;
 using RoR2;

@@ -11,7 +11,7 @@ using RoR2;
 using GhoulMod.Modules.BaseStates;
 using UnityEngine;
 using UnityEngine.Networking;
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using KinematicCharacterController;
 
 namespace GhoulMod.Survivors.Ghoul.SkillStates

@@ -10,7 +10,7 @@ using EntityStates.ImpMonster;
 using GhoulMod.Modules;
 using GhoulMod.Modules.BaseStates;
 
-using GhoulMod.Modules.Helpers;
+using static GhoulMod.Modules.Helpers;
 using GhoulMod.Survivors.Ghoul.Components;
 using R2API.Networking.Interfaces;
 using RoR2;

@@ -2,10 +2,7 @@ using System;
 using EntityStates;
 using RoR2;
 using RoR2.Projectile;
-using GhoulMod.Modules.Survivors;
-using GhoulMod.Modules.Components;
 using GhoulMod.Survivors.Ghoul.Components;
-using GhoulMod.Survivors.Ghoul.Content;
 
 namespace GhoulMod.Survivors.Ghoul.SkillStates
 {

@@ -1,5 +1,4 @@
 using GhoulMod.Survivors.Ghoul.Components;
-using GhoulMod.Survivors.Ghoul.Content;
 using RoR2;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using EntityStates;
-using GhoulMod.Modules.Helpers;
-using GhoulMod.Survivors.Ghoul.Content;
+using static GhoulMod.Modules.Helpers;
 using R2API.Networking.Interfaces;
 using RoR2;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using GhoulMod.Modules.BaseStates;
-using GhoulMod.Modules.Helpers;
-using GhoulMod.Survivors.Ghoul.Content;
+using static GhoulMod.Modules.Helpers;
 using R2API.Networking.Interfaces;
 using RoR2;
 using RoR2.Networking;

@@ -1,0 +1,36 @@
+// Stand-in for the game's RoR2 buffs: BuffDef, BuffIndex and the game's own buffs that the plug-in names (blank, by name).
+using UnityEngine;
+
+namespace RoR2
+{
+    public enum BuffIndex
+    {
+        None = -1,
+    }
+
+    public class BuffDef : ScriptableObject
+    {
+        public BuffIndex buffIndex = BuffIndex.None;
+        public Color buffColor = Color.white;
+        public bool canStack;
+        public bool isDebuff;
+        public bool isHidden;
+        public Sprite iconSprite;
+    }
+
+    public static partial class DLC2Content
+    {
+        public static partial class Buffs
+        {
+            public static readonly BuffDef ExtraLifeBuff = GameContent.Def<BuffDef>("ExtraLifeBuff");
+        }
+    }
+
+    public static partial class DLC3Content
+    {
+        public static partial class Buffs
+        {
+            public static readonly BuffDef JumpDamageStrikeCharge = GameContent.Def<BuffDef>("JumpDamageStrikeCharge");
+        }
+    }
+}
