@@ -185,7 +185,6 @@ namespace RoR2
         public SkillFamily _skillFamily;
         public bool hideInCharacterSelect;
         public float cooldownScale = 1f;
-        public int stock;
         public float rechargeStopwatch;
         public SkillDef.BaseSkillInstanceData skillInstanceData;
 
@@ -193,6 +192,7 @@ namespace RoR2
 
         private SkillDef baseSkillDef;
         private SkillDef currentSkillDef;
+        private int stockCount;
         private List<SkillOverride> overrides = new List<SkillOverride>();
 
         public SkillFamily skillFamily => _skillFamily;
@@ -215,6 +215,16 @@ namespace RoR2
                 _ = baseSkill;
                 return currentSkillDef;
             }
+        }
+
+        public int stock
+        {
+            get
+            {
+                _ = baseSkill;
+                return stockCount;
+            }
+            set => stockCount = value;
         }
 
         public int maxStock => skillDef ? skillDef.baseMaxStock : 0;
@@ -273,7 +283,7 @@ namespace RoR2
             currentSkillDef = next;
             skillInstanceData = next ? next.OnAssigned(this) : null;
             rechargeStopwatch = 0f;
-            stock = first || (next && next.fullRestockOnAssign) ? maxStock : Math.Min(stock, maxStock);
+            stockCount = first || (next && next.fullRestockOnAssign) ? maxStock : Math.Min(stockCount, maxStock);
             onSkillChanged?.Invoke(this);
         }
 
