@@ -56,7 +56,7 @@ namespace BepInEx.Configuration
         }
 
         // Reads the values saved on disk; a later Bind of the same key takes the saved value.
-        public void Reload()
+        private void Reload()
         {
             string section = "";
             foreach (string raw in File.ReadAllLines(ConfigFilePath))
@@ -75,13 +75,6 @@ namespace BepInEx.Configuration
                 if (eq > 0)
                 {
                     saved[(section, line.Substring(0, eq).Trim())] = line.Substring(eq + 1).Trim();
-                }
-            }
-            foreach (ConfigEntryBase e in entries)
-            {
-                if (saved.TryGetValue((e.Definition.Section, e.Definition.Key), out string text))
-                {
-                    e.SetSerializedValue(text);
                 }
             }
         }

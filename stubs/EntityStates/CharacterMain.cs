@@ -15,7 +15,6 @@ namespace EntityStates
         protected bool hasModelAnimator;
         protected bool hasCharacterMotor;
         protected bool hasCharacterDirection;
-        protected bool hasCharacterBody;
         protected AnimationSmoothingParameters smoothingParameters = new AnimationSmoothingParameters();
 
         public override void OnEnter()
@@ -25,7 +24,6 @@ namespace EntityStates
             hasModelAnimator = modelAnimator;
             hasCharacterMotor = characterMotor;
             hasCharacterDirection = characterDirection;
-            hasCharacterBody = characterBody;
         }
     }
 

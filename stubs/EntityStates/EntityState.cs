@@ -115,12 +115,6 @@ namespace EntityStates
             return model ? model.GetComponent<ChildLocator>() : null;
         }
 
-        protected Transform FindModelChild(string childName)
-        {
-            ChildLocator locator = GetModelChildLocator();
-            return locator ? locator.FindChild(childName) : null;
-        }
-
         protected void PlayAnimation(string layerName, string animationStateName)
         {
             PlayAnimationOnAnimator(GetModelAnimator(), layerName, animationStateName, null, 0f);

@@ -80,6 +80,15 @@ namespace Stubs
             return master;
         }
 
+        // A monster master of the given team with the body at bodyKey (a game asset, e.g. "Prefabs/CharacterBodies/LemurianBody") spawned at position.
+        public static CharacterBody SpawnMonster(string bodyKey, Vector3 position, TeamIndex team = TeamIndex.Monster)
+        {
+            CharacterMaster master = new GameObject("MonsterMaster").AddComponent<CharacterMaster>();
+            master.bodyPrefab = LegacyResourcesAPI.Load<GameObject>(bodyKey) ?? throw new ArgumentException("No body at " + bodyKey);
+            master.teamIndex = team;
+            return master.SpawnBody(position, Quaternion.identity);
+        }
+
         // A HUD whose main container has the main UI area, looking at target.
         public static HUD OpenHud(CharacterMaster target)
         {

@@ -54,6 +54,16 @@ namespace Stubs
             }
         }
 
+        // Clears the scene between tries: every root object but the prefabs and the loaded plug-ins goes.
+        public static void ResetWorld()
+        {
+            foreach (GameObject go in GameObject.all.ToArray())
+            {
+                if (go && go.transform.parent == null && go != prefabHolder && !go.GetComponent<BepInEx.BaseUnityPlugin>()) UnityEngine.Object.Destroy(go);
+            }
+            Errors.Clear();
+        }
+
         public static void StepSeconds(float seconds) => Step(Mathf.CeilToInt(seconds / Time.fixedDeltaTime - 0.001f));
 
         private static void Run(Behaviour[] live, string message)

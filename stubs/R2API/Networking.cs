@@ -6,10 +6,8 @@ using UnityEngine.Networking;
 
 namespace R2API.Networking
 {
-    [Flags]
     public enum NetworkDestination : byte
     {
-        Clients = 1,
         Server = 2
     }
 

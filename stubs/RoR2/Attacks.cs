@@ -9,16 +9,24 @@ namespace RoR2
     public enum TeamIndex : sbyte
     {
         None = -1,
-        Neutral,
-        Player,
+        Player = 1,
         Monster,
-        Lunar,
-        Void,
     }
 
     public class TeamComponent : MonoBehaviour
     {
-        public TeamIndex teamIndex = TeamIndex.None;
+        private TeamIndex team = TeamIndex.None;
+
+        // Joining a team puts the body on that side's body layer, where body casts find it.
+        public TeamIndex teamIndex
+        {
+            get => team;
+            set
+            {
+                team = value;
+                gameObject.layer = (value == TeamIndex.Player ? LayerIndex.playerBody : LayerIndex.enemyBody).intVal;
+            }
+        }
 
         internal static TeamIndex Of(GameObject go)
         {
@@ -30,7 +38,6 @@ namespace RoR2
     public enum AttackerFiltering
     {
         Default,
-        AlwaysHit,
         NeverHitSelf,
         AlwaysHitSelf,
     }
@@ -44,7 +51,6 @@ namespace RoR2
     public struct PhysForceInfo
     {
         public Vector3 force;
-        public PhysForceFlags flags;
     }
 
     public struct LayerIndex
@@ -121,7 +127,6 @@ namespace RoR2
         public DamageTypeCombo damageType;
         public Vector3 forceVector;
         public float pushAwayForce;
-        public ProcChainMask procChainMask;
         public List<HealthComponent> ignoredHealthComponentList = new List<HealthComponent>();
 
         public void ResetIgnoredHealthComponents() => ignoredHealthComponentList.Clear();
@@ -166,7 +171,6 @@ namespace RoR2
         public struct HitPoint
         {
             public HurtBox hurtBox;
-            public Vector3 hitPosition;
         }
 
         public struct Result
@@ -202,7 +206,7 @@ namespace RoR2
                 if (!victim || !victim.alive || (body.corePosition - position).sqrMagnitude > radius * radius) continue;
                 bool self = body.gameObject == attacker;
                 if (self ? attackerFiltering != AttackerFiltering.AlwaysHitSelf : TeamComponent.Of(body.gameObject) == teamIndex) continue;
-                hits.Add(new HitPoint { hurtBox = body.hurtBoxGroup ? body.hurtBoxGroup.mainHurtBox : null, hitPosition = body.corePosition });
+                hits.Add(new HitPoint { hurtBox = body.hurtBoxGroup ? body.hurtBoxGroup.mainHurtBox : null });
                 victim.TakeDamage(new DamageInfo
                 {
                     attacker = attacker,
@@ -255,11 +259,11 @@ namespace RoR2
         public GameObject tracerEffectPrefab;
         public GameObject hitEffectPrefab;
 
-        // Casts along the aim: the first hostile hurt box collider is hit; any other collider stops the bullet.
+        // Casts a sphere of the radius along the aim: the first hostile hurt box collider is hit; any other collider stops the bullet.
         public void Fire()
         {
             TeamIndex team = TeamComponent.Of(owner);
-            foreach (RaycastHit hit in Physics.RaycastAll(origin, aimVector, maxDistance, hitMask, queryTriggerInteraction).OrderBy(h => h.distance))
+            foreach (RaycastHit hit in Physics.SphereCastAll(new Ray(origin, aimVector), radius, maxDistance, hitMask, queryTriggerInteraction).OrderBy(h => h.distance))
             {
                 HurtBox hurtBox = hit.collider.GetComponent<HurtBox>();
                 if (!hurtBox) return;

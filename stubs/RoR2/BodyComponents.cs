@@ -10,8 +10,6 @@ namespace RoR2
     {
         public struct MovementHitInfo
         {
-            public Vector3 velocity;
-            public Collider hitCollider;
         }
 
         public delegate void MovementHitDelegate(ref MovementHitInfo movementHitInfo);
@@ -47,7 +45,7 @@ namespace RoR2
             if (step != Vector3.zero && Physics.Raycast(transform.position, step, out RaycastHit hit, step.magnitude, LayerIndex.world.mask))
             {
                 step = step.normalized * hit.distance;
-                MovementHitInfo info = new MovementHitInfo { velocity = velocity, hitCollider = hit.collider };
+                MovementHitInfo info = default;
                 onMovementHit?.Invoke(ref info);
                 if (hit.normal.y > 0.5f)
                 {
@@ -192,7 +190,6 @@ namespace RoR2
         {
             public Renderer renderer;
             public Material defaultMaterial;
-            public bool ignoreOverlays;
         }
 
         public CharacterBody body;

@@ -14,7 +14,6 @@ namespace RoR2
         public Color buffColor = Color.white;
         public bool canStack;
         public bool isDebuff;
-        public bool isHidden;
         public Sprite iconSprite;
     }
 

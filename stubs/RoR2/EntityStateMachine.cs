@@ -70,8 +70,6 @@ namespace RoR2
         }
 
         public bool HasPendingState() => nextState != null;
-
-        public bool IsInMainState() => state != null && state.GetType() == mainStateType.stateType;
     }
 
     public class NetworkStateMachine : MonoBehaviour

@@ -8,11 +8,9 @@ namespace RoR2
     {
         private CharacterBody cachedBody;
         public float health;
-        public GameObject lastHitAttacker;
 
         public CharacterBody body => cachedBody ?? (cachedBody = GetComponent<CharacterBody>());
         public float fullHealth => body ? body.maxHealth : 0f;
-        public float combinedHealth => health;
         public bool alive => health > 0f;
 
         private void Awake()
@@ -31,7 +29,6 @@ namespace RoR2
             float armor = body ? Mathf.Max(body.armor, 0f) : 0f;
             float dealt = Mathf.Min(damageInfo.damage * 100f / (100f + armor), health);
             health -= dealt;
-            lastHitAttacker = damageInfo.attacker;
             DamageReport report = new DamageReport(damageInfo, this, dealt);
             GlobalEventManager.ServerDamageDealt(report);
             if (alive) return;

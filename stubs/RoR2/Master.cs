@@ -46,6 +46,14 @@ namespace RoR2
             UserProfile profile = playerCharacterMasterController?.networkUser?.localUser?.userProfile;
             ModelSkinController skins = bodyInstanceObject.GetComponentInChildren<ModelSkinController>(true);
             if (skins) skins.ApplySkin(profile == null ? 0 : (int)profile.loadout.bodyLoadoutManager.GetSkinIndex(body.bodyIndex));
+            GenericSkill[] slots = bodyInstanceObject.GetComponents<GenericSkill>();
+            for (int i = 0; profile != null && i < slots.Length; i++)
+            {
+                // A variant the user hasn't unlocked falls back to the family's default.
+                uint variant = profile.loadout.bodyLoadoutManager.GetSkillVariant(body.bodyIndex, i);
+                RoR2.Skills.SkillFamily.Variant chosen = slots[i].skillFamily.variants[variant < slots[i].skillFamily.variants.Length ? variant : 0];
+                if (!chosen.unlockableDef || profile.HasUnlockable(chosen.unlockableDef)) slots[i].SetBaseSkill(chosen.skillDef);
+            }
             body.OnInventoryChanged();
             return body;
         }
@@ -145,6 +153,12 @@ namespace RoR2
             public uint GetSkinIndex(BodyIndex bodyIndex) => skins.TryGetValue(bodyIndex, out uint s) ? s : 0u;
 
             public void SetSkinIndex(BodyIndex bodyIndex, uint skinIndex) => skins[bodyIndex] = skinIndex;
+
+            private readonly Dictionary<(BodyIndex, int), uint> variants = new Dictionary<(BodyIndex, int), uint>();
+
+            public uint GetSkillVariant(BodyIndex bodyIndex, int skillSlot) => variants.TryGetValue((bodyIndex, skillSlot), out uint v) ? v : 0u;
+
+            public void SetSkillVariant(BodyIndex bodyIndex, int skillSlot, uint skillVariant) => variants[(bodyIndex, skillSlot)] = skillVariant;
         }
     }
 }

@@ -38,7 +38,6 @@ namespace RoR2.Skills
         public bool cancelSprintingOnActivation;
         public bool forceSprintDuringState;
         public bool autoHandleLuminousShot;
-        public bool hideStockCount;
 
         public virtual BaseSkillInstanceData OnAssigned(GenericSkill skillSlot) => null;
 
@@ -122,12 +121,10 @@ namespace RoR2.Skills
         {
             public SkillDef skillDef;
             public UnlockableDef unlockableDef;
-            public ViewablesCatalog.Node viewableNode;
         }
 
         public Variant[] variants = new Variant[0];
         public uint defaultVariantIndex;
-        public int catalogIndex = -1;
 
         public SkillDef defaultSkillDef => defaultVariantIndex < variants.Length ? variants[defaultVariantIndex].skillDef : null;
     }
@@ -142,23 +139,6 @@ namespace RoR2
         Secondary,
         Utility,
         Special
-    }
-
-    public static class ViewablesCatalog
-    {
-        public class Node
-        {
-            public readonly string name;
-            public readonly bool isFolder;
-            public readonly Node parent;
-
-            public Node(string name, bool isFolder, Node parent = null)
-            {
-                this.name = name;
-                this.isFolder = isFolder;
-                this.parent = parent;
-            }
-        }
     }
 
     public class GenericSkill : MonoBehaviour
@@ -183,12 +163,9 @@ namespace RoR2
 
         public string skillName;
         public SkillFamily _skillFamily;
-        public bool hideInCharacterSelect;
         public float cooldownScale = 1f;
         public float rechargeStopwatch;
         public SkillDef.BaseSkillInstanceData skillInstanceData;
-
-        public event Action<GenericSkill> onSkillChanged;
 
         private SkillDef baseSkillDef;
         private SkillDef currentSkillDef;
@@ -231,9 +208,6 @@ namespace RoR2
         public float finalRechargeInterval => skillDef ? Mathf.Max(0f, skillDef.baseRechargeInterval * cooldownScale) : 0f;
         public float cooldownRemaining => stock >= maxStock ? 0f : finalRechargeInterval - rechargeStopwatch;
         public string skillNameToken => skillDef ? skillDef.skillNameToken : null;
-        public string skillDescriptionToken => skillDef ? skillDef.skillDescriptionToken : null;
-        public Sprite icon => skillDef ? skillDef.icon : null;
-        public bool mustKeyPress => skillDef && skillDef.mustKeyPress;
         public EntityStateMachine stateMachine => skillDef ? EntityStateMachine.FindByCustomName(gameObject, skillDef.activationStateMachineName) : null;
         public CharacterBody characterBody => GetComponent<CharacterBody>();
 
@@ -284,10 +258,7 @@ namespace RoR2
             skillInstanceData = next ? next.OnAssigned(this) : null;
             rechargeStopwatch = 0f;
             stockCount = first || (next && next.fullRestockOnAssign) ? maxStock : Math.Min(stockCount, maxStock);
-            onSkillChanged?.Invoke(this);
         }
-
-        public bool IsReady() => skillDef && skillDef.IsReady(this);
 
         public bool CanExecute() => skillDef && skillDef.CanExecute(this);
 
@@ -299,25 +270,6 @@ namespace RoR2
         }
 
         public void DeductStock(int count) => stock = Math.Max(0, stock - count);
-
-        public void AddOneStock() => stock = Math.Min(stock + 1, maxStock);
-
-        public void RemoveAllStocks()
-        {
-            stock = 0;
-            rechargeStopwatch = 0f;
-        }
-
-        public void Reset()
-        {
-            stock = maxStock;
-            rechargeStopwatch = 0f;
-        }
-
-        public void ApplyAmmoPack()
-        {
-            if (stock < maxStock) stock = Math.Min(stock + (skillDef ? skillDef.rechargeStock : 0), maxStock);
-        }
 
         // Refills rechargeStock each finalRechargeInterval; with beginSkillCooldownOnSkillEnd, not while the skill's state runs.
         public void RunRecharge(float dt)
@@ -339,39 +291,14 @@ namespace RoR2
 
     public class SkillLocator : MonoBehaviour
     {
-        [Serializable]
-        public struct PassiveSkill
-        {
-            public bool enabled;
-            public string skillNameToken;
-            public string skillDescriptionToken;
-            public string keywordToken;
-            public Sprite icon;
-        }
-
         public GenericSkill primary;
         public GenericSkill secondary;
         public GenericSkill utility;
         public GenericSkill special;
-        public PassiveSkill passiveSkill;
 
         public GenericSkill[] allSkills => GetComponents<GenericSkill>();
 
-        public GenericSkill FindSkill(string skillName) => allSkills.FirstOrDefault(s => s.skillName == skillName);
-
         public GenericSkill FindSkillByFamilyName(string familyName) => allSkills.FirstOrDefault(s => s.skillFamily && s.skillFamily.name == familyName);
-
-        public GenericSkill GetSkill(SkillSlot skillSlot)
-        {
-            switch (skillSlot)
-            {
-                case SkillSlot.Primary: return primary;
-                case SkillSlot.Secondary: return secondary;
-                case SkillSlot.Utility: return utility;
-                case SkillSlot.Special: return special;
-                default: return null;
-            }
-        }
 
         public SkillSlot FindSkillSlot(GenericSkill skill)
         {
@@ -381,16 +308,6 @@ namespace RoR2
             if (skill == utility) return SkillSlot.Utility;
             if (skill == special) return SkillSlot.Special;
             return SkillSlot.None;
-        }
-
-        public void ResetSkills()
-        {
-            foreach (GenericSkill skill in allSkills) skill.Reset();
-        }
-
-        public void ApplyAmmoPack()
-        {
-            foreach (GenericSkill skill in allSkills) skill.ApplyAmmoPack();
         }
     }
 }

@@ -26,10 +26,8 @@ namespace UnityEngine
 
 namespace Stubs
 {
-    // A table lists assets as "<Type> <key>"; indented lines under a GameObject build its children
-    // ("child <path>", "inactive <path>"), components ("add <Type> [<path>]") and ChildLocator entries
-    // ("locate <name> <path>"), places ("at <x,y,z> <scale x,y,z> <path>") and field values
-    // ("set <Type>.<field> <value>"). Paths run from the asset's root; '#' starts a comment line.
+    // A table lists assets as "<Type> <key>"; indented lines under a GameObject build it (the format is
+    // described at the top of stubs/assets.txt).
     internal sealed class AssetTable
     {
         private sealed class Entry
@@ -124,9 +122,10 @@ namespace Stubs
                     case "locate":
                         string childName = Word(ref rest);
                         RoR2.ChildLocator locator = root.GetComponent<RoR2.ChildLocator>() ?? root.AddComponent<RoR2.ChildLocator>();
-                        List<RoR2.ChildLocator.NameTransformPair> pairs = new List<RoR2.ChildLocator.NameTransformPair>(locator.transformPairs ?? new RoR2.ChildLocator.NameTransformPair[0]);
-                        pairs.Add(new RoR2.ChildLocator.NameTransformPair { name = childName, transform = Child(root.transform, rest) });
-                        locator.transformPairs = pairs.ToArray();
+                        RoR2.ChildLocator.NameTransformPair[] pairs = locator.transformPairs;
+                        Array.Resize(ref pairs, pairs.Length + 1);
+                        pairs[pairs.Length - 1] = new RoR2.ChildLocator.NameTransformPair { name = childName, transform = Child(root.transform, rest) };
+                        locator.transformPairs = pairs;
                         break;
                     case "at":
                         Vector3 position = Vector(Word(ref rest), line), scale = Vector(Word(ref rest), line);
@@ -152,25 +151,17 @@ namespace Stubs
             return word;
         }
 
-        // "set <Type>.<field> <value>" on the first such component in the asset; "@<path>" names an
-        // object of the asset, given as the field's type.
+        // "set <Type>.<field> @<path>": the field of the first such component in the asset refers to the
+        // object at path, as the field's type.
         private void Set(GameObject root, string target, string value, int line)
         {
+            if (!value.StartsWith("@")) throw Error(line, "expected @<path>");
             int dot = target.LastIndexOf('.');
             Type type = Resolve(target.Substring(0, Math.Max(dot, 0)), line);
             Component component = Array.Find(root.GetComponentsInChildren<Component>(true), c => type.IsInstanceOfType(c)) ?? throw Error(line, "no " + type.Name + " to set");
             FieldInfo field = type.GetField(target.Substring(dot + 1)) ?? throw Error(line, "no field " + target);
-            object v;
-            if (value.StartsWith("@"))
-            {
-                Transform t = Child(root.transform, value.Substring(1));
-                v = field.FieldType == typeof(GameObject) ? t.gameObject : field.FieldType == typeof(Transform) ? t : (object)t.GetComponent(field.FieldType);
-            }
-            else
-            {
-                v = Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture);
-            }
-            field.SetValue(component, v);
+            Transform t = Child(root.transform, value.Substring(1));
+            field.SetValue(component, field.FieldType == typeof(GameObject) ? t.gameObject : field.FieldType == typeof(Transform) ? t : (object)t.GetComponent(field.FieldType));
         }
 
         private Vector3 Vector(string text, int line)
@@ -204,11 +195,9 @@ namespace Stubs
         {
             foreach (string candidate in new[] { typeName, "UnityEngine." + typeName })
             {
-                Type t = typeof(AssetTable).Assembly.GetType(candidate);
-                if (t != null) return t;
                 foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 {
-                    t = a.GetType(candidate);
+                    Type t = a.GetType(candidate);
                     if (t != null) return t;
                 }
             }

@@ -352,19 +352,20 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> found = new List<T>();
-            Collect(this, includeInactive, found);
+            if (includeInactive || activeInHierarchy || transform.root == Stubs.Host.PrefabRoot) Collect(this, includeInactive, found);
             return found.ToArray();
         }
 
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
-            Collect(this, includeInactive, results);
+            results.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            // A prefab counts as active by its own flags, as it is in no scene.
+            if (!includeInactive && !go.activeSelf) return;
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, found);
         }
@@ -542,8 +543,8 @@ namespace UnityEngine
         public static void Awake(Component c)
         {
             if (c.awoken || c.destroyed) return;
-            c.awoken = true;
             Call(c, "Awake");
+            c.awoken = true;
             if (c is Behaviour b && b.enabled && !c.destroyed) Call(c, "OnEnable");
         }
 
