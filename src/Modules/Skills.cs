@@ -167,7 +167,7 @@ namespace GhoulMod.Modules
 
         public SkillDefInfo() { }
 
-        // An agile skill does not stop sprinting.
+        // A primary's form: held swings repeat as soon as the state allows, so no recharge. An agile skill does not stop sprinting.
         public SkillDefInfo(string skillName,
                             string skillNameToken,
                             string skillDescriptionToken,
@@ -183,6 +183,7 @@ namespace GhoulMod.Modules
             this.activationState = activationState;
             this.activationStateMachineName = activationStateMachineName;
             cancelSprintingOnActivation = !agile;
+            baseRechargeInterval = 0f;
         }
     }
 }

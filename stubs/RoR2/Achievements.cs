@@ -33,6 +33,10 @@ namespace RoR2
         public string prerequisiteAchievementIdentifier;
         public Type type;
         public Type serverTrackerType;
+
+        // The tokens the game shows the achievement by.
+        public string nameToken => "ACHIEVEMENT_" + identifier.ToUpperInvariant() + "_NAME";
+        public string descriptionToken => "ACHIEVEMENT_" + identifier.ToUpperInvariant() + "_DESCRIPTION";
     }
 
     // Finds the [RegisterAchievement] classes of the loaded assemblies, installs for each local user the

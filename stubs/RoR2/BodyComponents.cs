@@ -36,7 +36,8 @@ namespace RoR2
             velocity += force / mass;
         }
 
-        // Moves by velocity (no gravity); world geometry in the way stops the move, reports a hit and grounds on a floor.
+        // Moves by velocity (no gravity); world geometry in the way stops the move, reports a hit and grounds on a floor;
+        // a body not rising stays grounded while a floor lies just below it.
         private void FixedUpdate()
         {
             Vector3 step = velocity * Time.fixedDeltaTime + rootMotion;
@@ -44,7 +45,8 @@ namespace RoR2
             bool grounded = isGrounded && velocity.y <= 0f;
             if (step != Vector3.zero && Physics.Raycast(transform.position, step, out RaycastHit hit, step.magnitude, LayerIndex.world.mask))
             {
-                step = step.normalized * hit.distance;
+                // Stopping just short of the geometry leaves a later move away from it free.
+                step = step.normalized * Mathf.Max(hit.distance - 0.001f, 0f);
                 MovementHitInfo info = default;
                 onMovementHit?.Invoke(ref info);
                 if (hit.normal.y > 0.5f)
@@ -54,6 +56,10 @@ namespace RoR2
                 }
             }
             transform.position += step;
+            if (velocity.y <= 0f && Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out RaycastHit floor, 0.2f, LayerIndex.world.mask) && floor.normal.y > 0.5f)
+            {
+                grounded = true;
+            }
             if (Motor) Motor.GroundingStatus.IsStableOnGround = grounded;
         }
     }

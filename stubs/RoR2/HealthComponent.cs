@@ -32,6 +32,8 @@ namespace RoR2
             DamageReport report = new DamageReport(damageInfo, this, dealt);
             GlobalEventManager.ServerDamageDealt(report);
             if (alive) return;
+            // A kill by a ResetCooldownsOnKill hit restocks the attacker's skills.
+            if ((damageInfo.damageType.damageType & DamageType.ResetCooldownsOnKill) != 0 && report.attackerBody && report.attackerBody.skillLocator) report.attackerBody.skillLocator.ResetSkillCooldowns();
             GlobalEventManager.OnCharacterDeath(report);
             Destroy(gameObject);
         }

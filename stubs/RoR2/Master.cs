@@ -45,7 +45,9 @@ namespace RoR2
             if (body.teamComponent) body.teamComponent.teamIndex = teamIndex;
             UserProfile profile = playerCharacterMasterController?.networkUser?.localUser?.userProfile;
             ModelSkinController skins = bodyInstanceObject.GetComponentInChildren<ModelSkinController>(true);
-            if (skins) skins.ApplySkin(profile == null ? 0 : (int)profile.loadout.bodyLoadoutManager.GetSkinIndex(body.bodyIndex));
+            // A skin the user hasn't unlocked falls back to the default.
+            int skin = profile == null ? 0 : (int)profile.loadout.bodyLoadoutManager.GetSkinIndex(body.bodyIndex);
+            if (skins) skins.ApplySkin(profile != null && skin < skins.skins.Length && (!skins.skins[skin].unlockableDef || profile.HasUnlockable(skins.skins[skin].unlockableDef)) ? skin : 0);
             GenericSkill[] slots = bodyInstanceObject.GetComponents<GenericSkill>();
             for (int i = 0; profile != null && i < slots.Length; i++)
             {

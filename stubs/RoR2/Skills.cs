@@ -298,6 +298,15 @@ namespace RoR2
 
         public GenericSkill[] allSkills => GetComponents<GenericSkill>();
 
+        public void ResetSkillCooldowns()
+        {
+            foreach (GenericSkill skill in allSkills)
+            {
+                skill.rechargeStopwatch = 0f;
+                skill.stock = skill.maxStock;
+            }
+        }
+
         public GenericSkill FindSkillByFamilyName(string familyName) => allSkills.FirstOrDefault(s => s.skillFamily && s.skillFamily.name == familyName);
 
         public SkillSlot FindSkillSlot(GenericSkill skill)

@@ -15,10 +15,16 @@ namespace GhoulMod.Tests
         public MutationInvasionTests(GhoulFixture fixture)
         {
             Host.ResetWorld();
+            AkSoundEngine.Stubs_Posted.Clear();
         }
 
-        // A player's ghoul with Hellish Mutation, stepped once so its invasion manager is tied.
-        private static CharacterBody Ghoul() => TestWorld.SpawnGhoul((TestWorld.Misc, 1));
+        // A player's ghoul with Hellish Mutation, past its spawn state, so its rage threshold is set.
+        private static CharacterBody Ghoul()
+        {
+            CharacterBody ghoul = TestWorld.SpawnGhoul((TestWorld.Misc, 1));
+            Host.StepSeconds(5f);
+            return ghoul;
+        }
 
         private static CharacterMaster[] Ferals() => CharacterMaster.readOnlyInstancesList.Where(m => m.GetBody() && m.GetBody().HasBuff(GhoulBuffs.feralAffix)).ToArray();
 
@@ -41,9 +47,7 @@ namespace GhoulMod.Tests
         {
             CharacterBody ghoul = Ghoul();
             TeleporterInteraction tp = Host.PlaceTeleporter(new Vector3(200f, 0f, 0f));
-            CharacterMaster master = ghoul.master;
-            Assert.Same(Assert.Single(master.GetComponents<GhoulInvasionManager>()), ghoul.GetComponent<GhoulWeaponComponent>()._invasion);
-            Host.Step(5);
+            Assert.Same(Assert.Single(ghoul.master.GetComponents<GhoulInvasionManager>()), ghoul.GetComponent<GhoulWeaponComponent>()._invasion);
             Assert.Empty(Ferals());
 
             Cycle(1);
@@ -90,7 +94,6 @@ namespace GhoulMod.Tests
             CharacterBody ghoul = Ghoul();
             GenericSkill primary = ghoul.skillLocator.primary, utility = ghoul.skillLocator.utility;
             SkillDef basePrimary = primary.skillDef, baseUtility = utility.skillDef;
-            AkSoundEngine.Stubs_Posted.Clear();
 
             Pickup(GhoulItems.defaultEnragedItemDef).AttemptGrant(ghoul);
             Host.Step(5);
@@ -115,17 +118,19 @@ namespace GhoulMod.Tests
         public void EachOtherMutationSwapsItsSkillAndModelAndUndoesIt()
         {
             CharacterBody ghoul = Ghoul();
-            var cases = new (ItemDef item, GenericSkill skill, SkillDef def, string shown, string hidden)[]
+            var cases = new (ItemDef item, GenericSkill skill, SkillDef def, string shown, string hidden, string sound)[]
             {
-                (GhoulItems.slamItemDef, ghoul.skillLocator.special, GhoulSurvivor.slamSkillDef, "ArmMutationModel", null),
-                (GhoulItems.thirdEyeItemDef, ghoul.skillLocator.utility, GhoulSurvivor.bingeSkillDef, "EyeMutationModel", null),
-                (GhoulItems.overlordItemDef, ghoul.skillLocator.special, GhoulSurvivor.impSpikeSkillDef, "OneEyeKingMutationModel", "TentacleDownModel"),
+                (GhoulItems.slamItemDef, ghoul.skillLocator.special, GhoulSurvivor.slamSkillDef, "ArmMutationModel", null, "Arm"),
+                (GhoulItems.thirdEyeItemDef, ghoul.skillLocator.utility, GhoulSurvivor.bingeSkillDef, "EyeMutationModel", null, "Third_Eye"),
+                (GhoulItems.overlordItemDef, ghoul.skillLocator.special, GhoulSurvivor.impSpikeSkillDef, "OneEyeKingMutationModel", "TentacleDownModel", "One_Eye_King"),
             };
             foreach (var c in cases)
             {
                 SkillDef before = c.skill.skillDef;
                 ghoul.inventory.GiveItem(c.item);
+                Host.Step(3);
                 Assert.Same(c.def, c.skill.skillDef);
+                Assert.Single(AkSoundEngine.Stubs_Posted, p => p.eventName == "Play_Ghoul_Mutation_" + c.sound + "_Picked_Up");
                 Assert.True(Part(ghoul, c.shown).gameObject.activeSelf);
                 Assert.False(c.hidden != null && Part(ghoul, c.hidden).gameObject.activeSelf);
 

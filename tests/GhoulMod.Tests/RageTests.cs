@@ -1,4 +1,5 @@
-using System;
+using System.Linq;
+using EntityStates;
 using GhoulMod.Survivors.Ghoul;
 using GhoulMod.Survivors.Ghoul.Components;
 using GhoulMod.Survivors.Ghoul.SkillStates;
@@ -17,62 +18,161 @@ namespace GhoulMod.Tests
             Host.ResetWorld();
         }
 
-        static void Log(string s) => System.IO.File.AppendAllText("/work/dev/j5/probe.txt", s + "\n");
-        static string St(CharacterBody b, string m) => EntityStateMachine.FindByCustomName(b.gameObject, m).state?.GetType().Name;
-        [Fact]
-        public void Probe3()
+        private static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
+
+        // Hurts the body from a hostile monster; returns the health it lost.
+        private static float Hurt(CharacterBody body, float damage)
         {
-          foreach (uint v in new uint[]{0,1}) {
-            CharacterBody body = TestWorld.SpawnGhoul((TestWorld.Utility, v), (TestWorld.Special, v));
-            Host.StepSeconds(5f);
-            var wep = body.GetComponent<GhoulWeaponComponent>();
-            CharacterBody m = TestWorld.SpawnMonster(new Vector3(5, 0, 0));
-            body.healthComponent.TakeDamage(new DamageInfo { damage = 130f, attacker = m.gameObject });
-            for (int i = 0; i < 40; i++) { Host.Step(10); body.isSprinting = true; Log("rage " + wep.rageValue + " B " + St(body, "Body") + " W " + St(body, "Weapon") + " en " + wep.isEnraged + " p " + body.skillLocator.primary.skillDef?.skillName + " u " + body.skillLocator.utility.skillDef?.skillName + " s " + body.skillLocator.special.skillDef?.skillName + " stun " + body.GetComponent<SetStateOnHurt>().canBeStunned+ body.GetComponent<SetStateOnHurt>().canBeFrozen + " ms " + body.moveSpeed + " ov " + body.modelLocator.modelTransform.GetComponent<CharacterModel>()?.temporaryOverlays?.Count); }
-            Log(string.Join("\n", Host.Errors));
-          }
-          {
-            CharacterBody body = TestWorld.SpawnGhoul((TestWorld.Misc, 1u));
-            Host.StepSeconds(5f);
-            var wep = body.GetComponent<GhoulWeaponComponent>();
-            CharacterBody m = TestWorld.SpawnMonster(new Vector3(5, 0, 0));
-            body.healthComponent.TakeDamage(new DamageInfo { damage = 130f, attacker = m.gameObject });
-            for (int i = 0; i < 5; i++) { Host.Step(10);  Log("thr " + wep.rageThreshold + " rage " + wep.rageValue + " B " + St(body, "Body") + " W " + St(body, "Weapon") + " en " + wep.isEnraged ); }
-          }
+            float before = body.healthComponent.health;
+            body.healthComponent.TakeDamage(new DamageInfo { damage = damage, attacker = TestWorld.SpawnMonster(new Vector3(5f, 0f, 0f)).gameObject });
+            return before - body.healthComponent.health;
         }
-        [Fact]
-        public void Probe2()
+
+        // The ghoul in GhoulMainState, past its spawn.
+        private static CharacterBody Ready(params (int, uint)[] variants)
         {
-            CharacterBody body = TestWorld.SpawnGhoul((TestWorld.Utility, 1u), (TestWorld.Special, 1u));
+            CharacterBody body = TestWorld.SpawnGhoul(variants);
             Host.StepSeconds(5f);
-            var wep = body.GetComponent<GhoulWeaponComponent>();
-            CharacterBody m = TestWorld.SpawnMonster(new Vector3(5, 0, 0));
-            Log("ms " + body.moveSpeed + " armor " + body.armor + " dmg " + body.damage);
-            body.inputBank.skill3.PushState(true);
-            Host.Step(2);
-            Log("W " + St(body, "Weapon") + " block " + body.HasBuff(GhoulBuffs.blockBuff) + " ms " + body.moveSpeed + " armor " + body.armor);
-            for (int i = 0; i < 5; i++) { body.healthComponent.TakeDamage(new DamageInfo { damage = 40f, attacker = m.gameObject }); Host.Step(); Log("rage " + wep.rageValue + " bd " + wep.blockedDamage + " hp " + body.healthComponent.health + " B " + St(body, "Body") + " W " + St(body, "Weapon")); }
-            body.inputBank.skill3.PushState(false);
-            for (int i = 0; i < 40; i++) { Host.Step(5); Log("rage " + wep.rageValue + " B " + St(body, "Body") + " W " + St(body, "Weapon") + " en " + wep.isEnraged + " p " + body.skillLocator.primary.skillDef?.skillName + " u " + body.skillLocator.utility.skillDef?.skillName + " s " + body.skillLocator.special.skillDef?.skillName); }
-            Log(string.Join("\n", Host.Errors));
+            return body;
         }
+
         [Fact]
-        public void Probe()
+        public void SpawnedGhoulGainsRageFromDamageAndEnrages()
         {
             CharacterBody body = TestWorld.SpawnGhoul();
-            var body1 = EntityStateMachine.FindByCustomName(body.gameObject, "Body");
-            Log("state " + body1.state?.GetType());
-            Log("inv " + body.HasBuff(LegacyResourcesAPI.Load<BuffDef>("BuffDefs/HiddenInvincibility")));
+            BuffDef invincible = LegacyResourcesAPI.Load<BuffDef>("BuffDefs/HiddenInvincibility");
+            Assert.IsType<GhoulSpawnState>(State(body, "Body"));
+            Assert.True(body.HasBuff(invincible));
+            Assert.IsType<Idle>(State(body, "Weapon"));
+            Assert.IsType<Idle>(State(body, "Weapon2"));
+
             Host.StepSeconds(5f);
-            Log("state " + body1.state?.GetType());
-            Log("w " + EntityStateMachine.FindByCustomName(body.gameObject, "Weapon").state?.GetType());
+            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.False(body.HasBuff(invincible));
             var wep = body.GetComponent<GhoulWeaponComponent>();
-            Log("thr " + wep.rageThreshold + " full " + body.healthComponent.fullHealth);
-            CharacterBody m = TestWorld.SpawnMonster(new Vector3(5, 0, 0));
-            body.healthComponent.TakeDamage(new DamageInfo { damage = 10f, attacker = m.gameObject, position = body.corePosition });
-            Log("rage " + wep.rageValue + " hp " + body.healthComponent.health);
-            Log(string.Join("\n", Host.Errors));
+            Assert.Equal(0.9f * body.healthComponent.fullHealth, wep.rageThreshold, 3);
+
+            float dealt = Hurt(body, 10f);
+            Assert.Equal(dealt * 1.1f, wep.rageValue, 3);
+            Hurt(body, 130f);
+            Host.Step(2);
+            Assert.IsType<EnrageTransitionIn>(State(body, "Body"));
+            Host.StepSeconds(3f);
+            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.True(wep.isEnraged);
+            Assert.Same(GhoulSurvivor.tendrilSlapDef, body.skillLocator.primary.skillDef);
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void HellishMutationThresholdIsByDamageAndItNeitherDrainsNorEnrages()
+        {
+            CharacterBody body = Ready((TestWorld.Misc, 1u));
+            var wep = body.GetComponent<GhoulWeaponComponent>();
+            Assert.Equal((1f + body.damage) * 50f, wep.rageThreshold, 3);
+
+            wep.rageValue = wep.rageThreshold * 2f;
+            Host.StepSeconds(3f);
+            Assert.Equal(wep.rageThreshold, wep.rageValue, 3);
+            Assert.False(wep.isEnraged);
+            Assert.IsType<GhoulMainState>(State(body, "Body"));
+        }
+
+        [Fact]
+        public void BlockingCapsRageFromEachHitTalliesBlockedDamageAndHoldsOffEnrage()
+        {
+            CharacterBody body = Ready();
+            var wep = body.GetComponent<GhoulWeaponComponent>();
+            body.inputBank.skill3.PushState(true);
+            Host.Step(2);
+            Assert.IsType<BlockStart>(State(body, "Weapon"));
+
+            float dealt = Hurt(body, 40f);
+            Assert.Equal(dealt * 1.4f * 1.1f, wep.rageValue, 3);
+            Assert.Equal(dealt * 0.8f, wep.blockedDamage, 3);
+            float rage = wep.rageValue;
+            dealt += Hurt(body, 120f);
+            Assert.Equal(rage + 0.3f * wep.rageThreshold, wep.rageValue, 3);
+            Assert.Equal(dealt * 0.8f, wep.blockedDamage, 3);
+
+            wep.rageValue = wep.rageThreshold;
+            Host.Step(5);
+            Assert.False(wep.isEnraged);
+            Assert.IsType<GhoulMainState>(State(body, "Body"));
+        }
+
+        [Fact]
+        public void RageDrainsAfterGraceAndIsClampedToZeroAndThreshold()
+        {
+            CharacterBody body = Ready();
+            var wep = body.GetComponent<GhoulWeaponComponent>();
+            wep.AddEnraged(100f, 1f);
+            Assert.Equal(30f, wep.rageValue, 3);
+            Host.StepSeconds(1.3f);
+            Assert.Equal(30f, wep.rageValue, 3);
+            Host.StepSeconds(0.2f);
+            float rage = wep.rageValue;
+            Host.StepSeconds(1f);
+            Assert.Equal(rage - 0.1f * wep.rageThreshold, wep.rageValue, 2);
+            Host.StepSeconds(3f);
+            Assert.Equal(0f, wep.rageValue);
+
+            Hurt(body, 130f);
+            Assert.True(wep.rageValue > wep.rageThreshold);
+            Host.Step();
+            Assert.Equal(wep.rageThreshold, wep.rageValue);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void EnrageOverridesSkillsUntilRageRunsOut(bool altSkills)
+        {
+            TestWorld.User.userProfile.GrantUnlockable(GhoulUnlockables.frenzyKillUnlockableDef);
+            uint v = altSkills ? 1u : 0u;
+            CharacterBody body = Ready((TestWorld.Utility, v), (TestWorld.Special, v));
+            var wep = body.GetComponent<GhoulWeaponComponent>();
+            var hurt = body.GetComponent<SetStateOnHurt>();
+            var model = body.modelLocator.modelTransform.GetComponent<CharacterModel>();
+            var skills = body.skillLocator;
+            var baseSkills = new[] { skills.primary.skillDef, skills.utility.skillDef, skills.special.skillDef };
+            Hurt(body, 130f);
+            Host.StepSeconds(3f);
+
+            Assert.Same(GhoulSurvivor.tendrilSlapDef, skills.primary.skillDef);
+            Assert.Same(altSkills ? GhoulSurvivor.pointSlamSkillDef : GhoulSurvivor.spinSkillDef, skills.utility.skillDef);
+            Assert.Same(altSkills ? GhoulSurvivor.bingeSkillDef : GhoulSurvivor.slamSkillDef, skills.special.skillDef);
+            Assert.False(hurt.canBeStunned || hurt.canBeFrozen);
+            TemporaryOverlayInstance overlay = model.temporaryOverlays.Single(o => o.originalMaterial == GhoulAssets.targetOverlayMat);
+
+            for (int i = 0; i < 1000 && wep.isEnraged; i++) Host.Step();
+            Host.Step();
+            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.Equal(baseSkills, new[] { skills.primary.skillDef, skills.utility.skillDef, skills.special.skillDef });
+            Assert.True(hurt.canBeStunned && hurt.canBeFrozen);
+            Assert.Equal(2f, overlay.duration);
+            Assert.DoesNotContain(overlay, model.temporaryOverlays);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void StatsHookArmoursAndSlowsTheBlockAndSpeedsEnragedSprint()
+        {
+            CharacterBody body = Ready();
+            body.isSprinting = true;
+            Assert.Equal(body.baseMoveSpeed * 1.45f, body.moveSpeed, 3);
+            body.inputBank.skill3.PushState(true);
+            Host.Step(2);
+            Assert.Equal(body.baseArmor + 125f, body.armor);
+            Assert.Equal(body.baseMoveSpeed / 1.3f, body.moveSpeed, 3);
+            body.inputBank.skill3.PushState(false);
+            Host.StepSeconds(4f);
+            Assert.Equal(body.baseArmor, body.armor);
+
+            Hurt(body, 130f);
+            Host.StepSeconds(3f);
+            body.isSprinting = true;
+            Assert.Equal(body.baseMoveSpeed * (1.45f + 0.57f), body.moveSpeed, 3);
         }
     }
 }

@@ -33,7 +33,20 @@ namespace GhoulMod.Tests
 
         private static BodyIndex Ghoul => BodyCatalog.FindBodyIndex("WelrerenGhoulBody");
 
-        private static void ChooseSkin(uint skin) => TestWorld.User.userProfile.loadout.bodyLoadoutManager.SetSkinIndex(Ghoul, skin);
+        // The ghoul past its spawn state, in GhoulMainState.
+        private static CharacterBody ReadyGhoul()
+        {
+            CharacterBody ghoul = TestWorld.SpawnGhoul();
+            Host.StepSeconds(5f);
+            return ghoul;
+        }
+
+        // The user has earned every skin, so the one chosen is worn.
+        private static void ChooseSkin(uint skin)
+        {
+            foreach (SkinDef def in BodyCatalog.FindBodyPrefab("WelrerenGhoulBody").GetComponentInChildren<ModelSkinController>(true).skins) TestWorld.User.userProfile.GrantUnlockable(def.unlockableDef);
+            TestWorld.User.userProfile.loadout.bodyLoadoutManager.SetSkinIndex(Ghoul, skin);
+        }
 
         [Fact]
         public void GeneralSettingsAreOnDiskWithMenuControlsAndCursedSkills()
@@ -106,7 +119,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void HudShowsRageBarAndVignetteForThePlayersGhoulOnly()
         {
-            CharacterBody ghoul = TestWorld.SpawnGhoul();
+            CharacterBody ghoul = ReadyGhoul();
             GhoulWeaponComponent wep = ghoul.GetComponent<GhoulWeaponComponent>();
             HUD hud = Host.OpenHud(ghoul.master);
             Host.Step();
@@ -145,7 +158,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void CrosshairEasesRedOnEnemiesAndSpinsWhileGrappleIsReady()
         {
-            CharacterBody ghoul = TestWorld.SpawnGhoul();
+            CharacterBody ghoul = ReadyGhoul();
             ghoul.inputBank.aimDirection = Vector3.forward;
             HUD hud = Host.OpenHud(ghoul.master);
             Host.Step(2);

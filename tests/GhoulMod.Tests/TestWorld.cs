@@ -25,6 +25,14 @@ namespace GhoulMod.Tests
             return body;
         }
 
-        public static CharacterBody SpawnMonster(Vector3 position) => Host.SpawnMonster("Prefabs/CharacterBodies/LemurianBody", position);
+        // The placeholder body has no health of its own: it gets the given maximum, full; its hurt box goes where bullets meet it.
+        public static CharacterBody SpawnMonster(Vector3 position, float health = 100f)
+        {
+            CharacterBody body = Host.SpawnMonster("Prefabs/CharacterBodies/LemurianBody", position);
+            body.hurtBoxGroup.mainHurtBox.gameObject.layer = LayerIndex.entityPrecise.intVal;
+            body.baseMaxHealth = health;
+            body.RecalculateStats();
+            return body;
+        }
     }
 }

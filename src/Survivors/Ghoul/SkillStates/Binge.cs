@@ -14,7 +14,6 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         private float delay;
         public override void OnEnter()
         {
-            this.delay = this.duration / this.attackIndex;
             this.hitboxGroupName = "GrappleGroup";
 
             this.damageType = DamageTypeCombo.GenericSpecial;
@@ -47,6 +46,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             this.impactSound = GhoulAssets.swordHitSoundEvent.index;
 
             base.OnEnter();
+            this.delay = this.duration / this.attackIndex;
         }
 
         public override void FixedUpdate()
