@@ -19,12 +19,7 @@ namespace GhoulMod.Tests
         }
 
         // A player's ghoul with Hellish Mutation, past its spawn state, so its rage threshold is set.
-        private static CharacterBody Ghoul()
-        {
-            CharacterBody ghoul = TestWorld.SpawnGhoul((TestWorld.Misc, 1));
-            Host.StepSeconds(5f);
-            return ghoul;
-        }
+        private static CharacterBody Ghoul() => TestWorld.ReadyGhoul((TestWorld.Misc, 1));
 
         private static CharacterMaster[] Ferals() => CharacterMaster.readOnlyInstancesList.Where(m => m.GetBody() && m.GetBody().HasBuff(GhoulBuffs.feralAffix)).ToArray();
 

@@ -33,7 +33,6 @@ namespace GhoulMod.Tests
             return body;
         }
 
-        private static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
 
         // Steps the frames and lists the states the machine goes through.
         private static List<Type> Watch(CharacterBody body, string machine, int frames)
@@ -42,7 +41,7 @@ namespace GhoulMod.Tests
             for (int i = 0; i < frames; i++)
             {
                 Host.Step();
-                Type type = State(body, machine).GetType();
+                Type type = TestWorld.State(body, machine).GetType();
                 if (seen.Count == 0 || seen[seen.Count - 1] != type) seen.Add(type);
             }
             return seen;
@@ -66,7 +65,7 @@ namespace GhoulMod.Tests
             for (int i = 0; i < 45; i++)
             {
                 Host.Step();
-                if (State(body, "Weapon") is TentacleStrike strike && (swings.Count == 0 || swings[swings.Count - 1] != strike.swingIndex)) swings.Add(strike.swingIndex);
+                if (TestWorld.State(body, "Weapon") is TentacleStrike strike && (swings.Count == 0 || swings[swings.Count - 1] != strike.swingIndex)) swings.Add(strike.swingIndex);
             }
             body.inputBank.skill1.PushState(false);
             Host.StepSeconds(1f);
@@ -79,7 +78,7 @@ namespace GhoulMod.Tests
             near.transform.position = new Vector3(0, 0, 10);
             body.inputBank.skill1.PushState(true);
             Host.Step(2);
-            Assert.IsType<TentacleStrike>(State(body, "Weapon"));
+            Assert.IsType<TentacleStrike>(TestWorld.State(body, "Weapon"));
             body.inputBank.skill1.PushState(false);
             Host.StepSeconds(1f);
             Assert.Equal(health + 2 * 0.03f * full, body.healthComponent.health, 3);
@@ -96,7 +95,7 @@ namespace GhoulMod.Tests
 
             body.inputBank.skill1.PushState(true);
             Host.Step(2);
-            Assert.IsType<TentacleSweep>(State(body, "Weapon"));
+            Assert.IsType<TentacleSweep>(TestWorld.State(body, "Weapon"));
             body.inputBank.skill1.PushState(false);
             Host.StepSeconds(1f);
 
@@ -112,7 +111,7 @@ namespace GhoulMod.Tests
             body.inputBank.aimDirection = new Vector3(0, 0.1f, 1).normalized;
 
             Press(body.inputBank, true);
-            var lunge = Assert.IsType<BaseGrappleState>(State(body, "Weapon"));
+            var lunge = Assert.IsType<BaseGrappleState>(TestWorld.State(body, "Weapon"));
             Assert.Equal(19.5f, lunge.latchPos.z, 3);
             Assert.Equal(0, body.skillLocator.secondary.stock);
 
@@ -129,10 +128,10 @@ namespace GhoulMod.Tests
             Press(body.inputBank, true);
             Press(body.inputBank, false);
             Host.StepSeconds(0.4f);
-            Assert.IsType<BaseGrappleState>(State(body, "Weapon"));
+            Assert.IsType<BaseGrappleState>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(0.2f);
 
-            Assert.IsType<Idle>(State(body, "Weapon"));
+            Assert.IsType<Idle>(TestWorld.State(body, "Weapon"));
             Assert.True(body.transform.position.z < 50f);
         }
 
@@ -141,19 +140,19 @@ namespace GhoulMod.Tests
         {
             CharacterBody body = Ghoul();
             Press(body.inputBank, true);
-            Assert.IsType<Idle>(State(body, "Weapon"));
+            Assert.IsType<Idle>(TestWorld.State(body, "Weapon"));
 
             CharacterBody monster = TestWorld.SpawnMonster(new Vector3(0, 0, 15));
             monster.isChampion = true;
             Press(body.inputBank, false);
             Press(body.inputBank, true);
-            Assert.IsType<Idle>(State(body, "Weapon"));
+            Assert.IsType<Idle>(TestWorld.State(body, "Weapon"));
             Assert.Equal(1, body.skillLocator.secondary.stock);
 
             monster.isChampion = false;
             Press(body.inputBank, false);
             Press(body.inputBank, true);
-            Assert.Same(monster.gameObject, Assert.IsType<BaseGrappleState>(State(body, "Weapon")).latchTarget);
+            Assert.Same(monster.gameObject, Assert.IsType<BaseGrappleState>(TestWorld.State(body, "Weapon")).latchTarget);
             Assert.Equal(0, body.skillLocator.secondary.stock);
         }
 
@@ -165,7 +164,7 @@ namespace GhoulMod.Tests
             float health = body.healthComponent.health;
 
             Press(body.inputBank, true);
-            Assert.IsType<AltGrapple>(State(body, "Body"));
+            Assert.IsType<AltGrapple>(TestWorld.State(body, "Body"));
             Host.StepSeconds(0.5f);
             body.inputBank.skill2.PushState(false);
 
@@ -181,7 +180,7 @@ namespace GhoulMod.Tests
             CharacterBody body = Ghoul(1);
             TestWorld.SpawnMonster(new Vector3(0, 0, 70));
             Press(body.inputBank, true);
-            Assert.IsType<AltGrappleBounce>(State(body, "Body"));
+            Assert.IsType<AltGrappleBounce>(TestWorld.State(body, "Body"));
 
             Host.ResetWorld();
             body = Ghoul(1);

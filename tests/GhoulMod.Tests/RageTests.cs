@@ -18,8 +18,6 @@ namespace GhoulMod.Tests
             Host.ResetWorld();
         }
 
-        private static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
-
         // Hurts the body from a hostile monster; returns the health it lost.
         private static float Hurt(CharacterBody body, float damage)
         {
@@ -28,26 +26,18 @@ namespace GhoulMod.Tests
             return before - body.healthComponent.health;
         }
 
-        // The ghoul in GhoulMainState, past its spawn.
-        private static CharacterBody Ready(params (int, uint)[] variants)
-        {
-            CharacterBody body = TestWorld.SpawnGhoul(variants);
-            Host.StepSeconds(5f);
-            return body;
-        }
-
         [Fact]
         public void SpawnedGhoulGainsRageFromDamageAndEnrages()
         {
             CharacterBody body = TestWorld.SpawnGhoul();
             BuffDef invincible = LegacyResourcesAPI.Load<BuffDef>("BuffDefs/HiddenInvincibility");
-            Assert.IsType<GhoulSpawnState>(State(body, "Body"));
+            Assert.IsType<GhoulSpawnState>(TestWorld.State(body, "Body"));
             Assert.True(body.HasBuff(invincible));
-            Assert.IsType<Idle>(State(body, "Weapon"));
-            Assert.IsType<Idle>(State(body, "Weapon2"));
+            Assert.IsType<Idle>(TestWorld.State(body, "Weapon"));
+            Assert.IsType<Idle>(TestWorld.State(body, "Weapon2"));
 
             Host.StepSeconds(5f);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.False(body.HasBuff(invincible));
             var wep = body.GetComponent<GhoulWeaponComponent>();
             Assert.Equal(0.9f * body.healthComponent.fullHealth, wep.rageThreshold, 3);
@@ -56,9 +46,9 @@ namespace GhoulMod.Tests
             Assert.Equal(dealt * 1.1f, wep.rageValue, 3);
             Hurt(body, 130f);
             Host.Step(2);
-            Assert.IsType<EnrageTransitionIn>(State(body, "Body"));
+            Assert.IsType<EnrageTransitionIn>(TestWorld.State(body, "Body"));
             Host.StepSeconds(3f);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.True(wep.isEnraged);
             Assert.Same(GhoulSurvivor.tendrilSlapDef, body.skillLocator.primary.skillDef);
             Assert.Empty(Host.Errors);
@@ -67,7 +57,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void HellishMutationThresholdIsByDamageAndItNeitherDrainsNorEnrages()
         {
-            CharacterBody body = Ready((TestWorld.Misc, 1u));
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Misc, 1u));
             var wep = body.GetComponent<GhoulWeaponComponent>();
             Assert.Equal((1f + body.damage) * 50f, wep.rageThreshold, 3);
 
@@ -75,17 +65,17 @@ namespace GhoulMod.Tests
             Host.StepSeconds(3f);
             Assert.Equal(wep.rageThreshold, wep.rageValue, 3);
             Assert.False(wep.isEnraged);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
         }
 
         [Fact]
         public void BlockingCapsRageFromEachHitTalliesBlockedDamageAndHoldsOffEnrage()
         {
-            CharacterBody body = Ready();
+            CharacterBody body = TestWorld.ReadyGhoul();
             var wep = body.GetComponent<GhoulWeaponComponent>();
             body.inputBank.skill3.PushState(true);
             Host.Step(2);
-            Assert.IsType<BlockStart>(State(body, "Weapon"));
+            Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
 
             float dealt = Hurt(body, 40f);
             Assert.Equal(dealt * 1.4f * 1.1f, wep.rageValue, 3);
@@ -98,13 +88,13 @@ namespace GhoulMod.Tests
             wep.rageValue = wep.rageThreshold;
             Host.Step(5);
             Assert.False(wep.isEnraged);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
         }
 
         [Fact]
         public void RageDrainsAfterGraceAndIsClampedToZeroAndThreshold()
         {
-            CharacterBody body = Ready();
+            CharacterBody body = TestWorld.ReadyGhoul();
             var wep = body.GetComponent<GhoulWeaponComponent>();
             wep.AddEnraged(100f, 1f);
             Assert.Equal(30f, wep.rageValue, 3);
@@ -130,7 +120,7 @@ namespace GhoulMod.Tests
         {
             TestWorld.User.userProfile.GrantUnlockable(GhoulUnlockables.frenzyKillUnlockableDef);
             uint v = altSkills ? 1u : 0u;
-            CharacterBody body = Ready((TestWorld.Utility, v), (TestWorld.Special, v));
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Utility, v), (TestWorld.Special, v));
             var wep = body.GetComponent<GhoulWeaponComponent>();
             var hurt = body.GetComponent<SetStateOnHurt>();
             var model = body.modelLocator.modelTransform.GetComponent<CharacterModel>();
@@ -147,7 +137,7 @@ namespace GhoulMod.Tests
 
             for (int i = 0; i < 1000 && wep.isEnraged; i++) Host.Step();
             Host.Step();
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.Equal(baseSkills, new[] { skills.primary.skillDef, skills.utility.skillDef, skills.special.skillDef });
             Assert.True(hurt.canBeStunned && hurt.canBeFrozen);
             Assert.Equal(2f, overlay.duration);
@@ -158,7 +148,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void StatsHookArmoursAndSlowsTheBlockAndSpeedsEnragedSprint()
         {
-            CharacterBody body = Ready();
+            CharacterBody body = TestWorld.ReadyGhoul();
             body.isSprinting = true;
             Assert.Equal(body.baseMoveSpeed * 1.45f, body.moveSpeed, 3);
             body.inputBank.skill3.PushState(true);

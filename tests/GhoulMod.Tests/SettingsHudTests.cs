@@ -33,14 +33,6 @@ namespace GhoulMod.Tests
 
         private static BodyIndex Ghoul => BodyCatalog.FindBodyIndex("WelrerenGhoulBody");
 
-        // The ghoul past its spawn state, in GhoulMainState.
-        private static CharacterBody ReadyGhoul()
-        {
-            CharacterBody ghoul = TestWorld.SpawnGhoul();
-            Host.StepSeconds(5f);
-            return ghoul;
-        }
-
         // The user has earned every skin, so the one chosen is worn.
         private static void ChooseSkin(uint skin)
         {
@@ -119,7 +111,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void HudShowsRageBarAndVignetteForThePlayersGhoulOnly()
         {
-            CharacterBody ghoul = ReadyGhoul();
+            CharacterBody ghoul = TestWorld.ReadyGhoul();
             GhoulWeaponComponent wep = ghoul.GetComponent<GhoulWeaponComponent>();
             HUD hud = Host.OpenHud(ghoul.master);
             Host.Step();
@@ -158,7 +150,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void CrosshairEasesRedOnEnemiesAndSpinsWhileGrappleIsReady()
         {
-            CharacterBody ghoul = ReadyGhoul();
+            CharacterBody ghoul = TestWorld.ReadyGhoul();
             ghoul.inputBank.aimDirection = Vector3.forward;
             HUD hud = Host.OpenHud(ghoul.master);
             Host.Step(2);

@@ -1,3 +1,4 @@
+using EntityStates;
 using RoR2;
 using Stubs;
 using UnityEngine;
@@ -24,6 +25,16 @@ namespace GhoulMod.Tests
             Host.Step();
             return body;
         }
+
+        // The ghoul as SpawnGhoul gives it, past its spawn state, in GhoulMainState.
+        public static CharacterBody ReadyGhoul(params (int slot, uint variant)[] variants)
+        {
+            CharacterBody body = SpawnGhoul(variants);
+            Host.StepSeconds(5f);
+            return body;
+        }
+
+        public static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
 
         // The placeholder body has no health of its own: it gets the given maximum, full; its hurt box goes where bullets meet it.
         public static CharacterBody SpawnMonster(Vector3 position, float health = 100f)

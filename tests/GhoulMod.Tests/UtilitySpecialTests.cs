@@ -44,7 +44,6 @@ namespace GhoulMod.Tests
             Host.Step();
         }
 
-        private static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
 
         private static float Health(CharacterBody body) => body ? body.healthComponent.health : 0f;
 
@@ -57,7 +56,7 @@ namespace GhoulMod.Tests
             float armor = body.armor;
             body.inputBank.skill3.PushState(true);
             Host.Step(2);
-            Assert.IsType<BlockStart>(State(body, "Weapon"));
+            Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
             Assert.Equal(armor + 125f, body.armor);
             Assert.True(body.moveSpeed < body.baseMoveSpeed);
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
@@ -80,16 +79,16 @@ namespace GhoulMod.Tests
             CharacterBody body = Ghoul();
             Tap(ref body.inputBank.skill3);
             Host.StepSeconds(0.2f);
-            Assert.IsType<BlockStart>(State(body, "Weapon"));
+            Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(0.1f);
-            float tapped = Assert.IsType<EnragedSpin>(State(body, "Weapon")).initialSpeed;
+            float tapped = Assert.IsType<EnragedSpin>(TestWorld.State(body, "Weapon")).initialSpeed;
 
             Host.StepSeconds(8f);
             body.inputBank.skill3.PushState(true);
             Host.StepSeconds(BlockStart.baseDuration - 0.1f);
-            Assert.IsType<BlockStart>(State(body, "Weapon"));
+            Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(0.2f);
-            float held = Assert.IsType<EnragedSpin>(State(body, "Weapon")).initialSpeed;
+            float held = Assert.IsType<EnragedSpin>(TestWorld.State(body, "Weapon")).initialSpeed;
             Assert.Equal(BlockStart.masSpeed * body.baseMoveSpeed, held, 1);
             Assert.InRange(tapped, 0.1f, held / 4f);
         }
@@ -104,9 +103,9 @@ namespace GhoulMod.Tests
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
             float hurt = body.healthComponent.health, absorbed = body.GetComponent<GhoulWeaponComponent>().blockedDamage;
             Host.StepSeconds(3.8f);
-            Assert.IsType<AltBlock>(State(body, "Weapon"));
+            Assert.IsType<AltBlock>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(0.3f);
-            Assert.IsType<BlockCounter>(State(body, "Weapon"));
+            Assert.IsType<BlockCounter>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(1f);
             Assert.Equal(300f - 4f * body.damage - absorbed, Health(near), 3);
             Assert.Equal(hurt + 0.15f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
@@ -122,9 +121,9 @@ namespace GhoulMod.Tests
             CharacterBody near = enemyInReach ? TestWorld.SpawnMonster(new Vector3(0f, 0f, 3f)) : null;
             Assert.Equal("GhoulSpin", body.skillLocator.utility.skillDef.skillName);
             Tap(ref body.inputBank.skill3);
-            Assert.IsType<EnragedSpin>(State(body, "Body"));
+            Assert.IsType<EnragedSpin>(TestWorld.State(body, "Body"));
             Host.StepSeconds(1.2f);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.Equal(enemyInReach, wep.isEnraged);
             Assert.Equal(enemyInReach ? "GhoulSpin" : "GhoulBlock", body.skillLocator.utility.skillDef.skillName);
             if (enemyInReach) Assert.Equal(100f - 4f * body.damage, Health(near), 3);
@@ -140,12 +139,12 @@ namespace GhoulMod.Tests
             Assert.Equal("GhoulAltSlam", body.skillLocator.utility.skillDef.skillName);
             body.inputBank.aimDirection = new Vector3(0f, -1f, 1f).normalized;
             Tap(ref body.inputBank.skill3);
-            Assert.IsType<EnragedLaunch>(State(body, "Body"));
+            Assert.IsType<EnragedLaunch>(TestWorld.State(body, "Body"));
             Host.StepSeconds(0.65f);
-            Assert.IsType<EnragedLaunchAir>(State(body, "Body"));
+            Assert.IsType<EnragedLaunchAir>(TestWorld.State(body, "Body"));
             Assert.True(body.transform.position.y > 10f);
-            for (int i = 0; i < 25 && State(body, "Body") is EnragedLaunchAir; i++) Host.Step();
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            for (int i = 0; i < 25 && TestWorld.State(body, "Body") is EnragedLaunchAir; i++) Host.Step();
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.InRange(body.transform.position.y, -0.1f, 0.1f);
             Assert.InRange(body.transform.position.z, 15f, 30f);
         }
@@ -170,10 +169,10 @@ namespace GhoulMod.Tests
             Assert.Equal(killed ? 1 : 0, body.skillLocator.utility.stock);
             if (health == 0f)
             {
-                Assert.IsType<GhoulMainState>(State(body, "Body"));
+                Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
                 return;
             }
-            Assert.IsType<DashAttack>(State(body, "Body"));
+            Assert.IsType<DashAttack>(TestWorld.State(body, "Body"));
             Assert.Equal(killed ? 0f : health - 6.25f * body.damage, Health(prey), 3);
             Assert.Equal(hurt + 0.07f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
             Assert.Equal(rage - wep.rageThreshold * 0.08f, wep.rageValue, 3);
@@ -194,7 +193,7 @@ namespace GhoulMod.Tests
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
             float hurt = body.healthComponent.health;
             Tap(ref body.inputBank.skill4);
-            Assert.IsType<Tantalize>(State(body, "Weapon"));
+            Assert.IsType<Tantalize>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(1f);
             Assert.All(prey, p => Assert.Equal(100f - 2f * 1.8f * body.damage, Health(p), 3));
             Assert.Equal(hurt + 0.15f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
@@ -214,9 +213,9 @@ namespace GhoulMod.Tests
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 5f), 200f), far = TestWorld.SpawnMonster(new Vector3(0f, 0f, 30f));
             float hurt = body.healthComponent.health;
             Tap(ref body.inputBank.skill4);
-            Assert.IsType<SlamFall>(State(body, "Body"));
+            Assert.IsType<SlamFall>(TestWorld.State(body, "Body"));
             Host.StepSeconds(1f);
-            Assert.IsType<GhoulMainState>(State(body, "Body"));
+            Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
             Assert.Equal(200f - 12f * body.damage, Health(near), 3);
             Assert.Equal(100f, Health(far));
             Assert.Equal(hurt + 0.15f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
@@ -231,7 +230,7 @@ namespace GhoulMod.Tests
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 1f), 300f);
             float hurt = body.healthComponent.health;
             Tap(ref body.inputBank.skill4);
-            Assert.IsType<Binge>(State(body, "Weapon"));
+            Assert.IsType<Binge>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(2f);
             Assert.Equal(300f - 4f * 2.8f * body.damage, Health(near), 3);
             Assert.Equal(Mathf.Min(hurt + 4 * 0.2f * body.healthComponent.fullHealth, body.healthComponent.fullHealth), body.healthComponent.health, 3);
@@ -244,7 +243,7 @@ namespace GhoulMod.Tests
             body.inventory.GiveItem(GhoulItems.overlordItemDef);
             Host.Step();
             Tap(ref body.inputBank.skill4);
-            Assert.IsType<ShootImpSpike>(State(body, "Body"));
+            Assert.IsType<ShootImpSpike>(TestWorld.State(body, "Body"));
             Host.StepSeconds(0.25f);
             ProjectileDamage[] spikes = Object.FindObjectsOfType<ProjectileDamage>();
             Assert.Equal(6, spikes.Length);
