@@ -55,7 +55,6 @@ namespace BepInEx.Logging
         }
 
         public string SourceName { get; }
-        public List<string> Lines { get; } = new List<string>();
 
         public void LogDebug(object data) => Log("Debug", data);
         public void LogMessage(object data) => Log("Message", data);
@@ -65,7 +64,6 @@ namespace BepInEx.Logging
         private void Log(string level, object data)
         {
             string line = "[" + level + ":" + SourceName + "] " + data;
-            Lines.Add(line);
             Console.WriteLine(line);
         }
     }

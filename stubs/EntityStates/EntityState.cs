@@ -11,11 +11,8 @@ namespace EntityStates
         Any,
         Skill,
         PrioritySkill,
-        Pain,
-        Stun,
         Frozen,
-        Vehicle,
-        Death
+        Vehicle
     }
 
     [Serializable]
@@ -33,8 +30,6 @@ namespace EntityStates
             get => type;
             set => type = value;
         }
-
-        public string typeName => type?.AssemblyQualifiedName;
     }
 
     public class EntityState
@@ -155,8 +150,6 @@ namespace EntityStates
         public float damageStat;
         public float critStat;
         public float moveSpeedStat;
-
-        protected bool isGrounded => characterMotor && characterMotor.isGrounded;
 
         // Stats are read from the body when the state is attached, so OnEnter overrides may use them before base.OnEnter.
         internal override void OnAttached()

@@ -43,7 +43,6 @@ namespace Stubs
             SceneCatalog.mostRecentSceneDef = scene;
             stageRoot = new GameObject("Stage " + sceneName);
             Stage stage = stageRoot.AddComponent<Stage>();
-            stage.sceneDef = scene;
             stageRoot.AddComponent<ClassicStageInfo>();
             stageRoot.AddComponent<DirectorCore>();
             stageRoot.AddComponent<SceneDirector>();

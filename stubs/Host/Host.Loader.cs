@@ -54,15 +54,5 @@ namespace Stubs
             Chainloader.PluginInfos[guid] = info;
             return info;
         }
-
-        // Forgets the loaded plug-ins and what they gave the loader's libraries.
-        public static void ResetPlugins()
-        {
-            Chainloader.PluginInfos.Clear();
-            R2API.ContentManagement.R2APIContentPackProvider.pending = new RoR2.ContentManagement.ContentPack { identifier = "R2API" };
-            R2API.RecalculateStatsAPI.Reset();
-            R2API.Networking.NetworkingAPI.messageTypes.Clear();
-            RiskOfOptions.ModSettingsManager.Mods.Clear();
-        }
     }
 }

@@ -49,7 +49,6 @@ namespace Stubs
                 RoR2.RoR2Application.Stubs_FixedUpdate();
                 Run(live, "Update");
                 Run(live, "LateUpdate");
-                Lifecycle.RunDue();
                 Input.Stubs_EndFrame();
             }
         }

@@ -25,7 +25,5 @@ namespace R2API
             GetStatCoefficients?.Invoke(body, args);
             return args;
         }
-
-        internal static void Reset() => GetStatCoefficients = null;
     }
 }

@@ -13,7 +13,6 @@ namespace RiskOfOptions
     {
         public class ModEntry
         {
-            public string Guid;
             public Sprite Icon;
             public string Description;
             public List<BaseOption> Options = new List<BaseOption>();
@@ -43,7 +42,7 @@ namespace RiskOfOptions
             }
             if (!Mods.TryGetValue(guid, out ModEntry mod))
             {
-                mod = Mods[guid] = new ModEntry { Guid = guid };
+                mod = Mods[guid] = new ModEntry();
             }
             return mod;
         }

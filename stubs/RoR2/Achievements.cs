@@ -134,7 +134,6 @@ namespace RoR2.Achievements
         public UserProfile userProfile;
         public AchievementDef achievementDef;
         public BodyIndex requiredBodyIndex = BodyIndex.None;
-        public bool meetsBodyRequirement;
         public bool shouldGrant;
         internal bool bodyRequirementMet;
         private BaseServerAchievement serverTracker;
@@ -153,12 +152,10 @@ namespace RoR2.Achievements
 
         public virtual void OnBodyRequirementMet()
         {
-            meetsBodyRequirement = true;
         }
 
         public virtual void OnBodyRequirementBroken()
         {
-            meetsBodyRequirement = false;
         }
 
         public virtual void TryToCompleteActivity()

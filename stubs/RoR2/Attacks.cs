@@ -37,7 +37,6 @@ namespace RoR2
 
     public enum AttackerFiltering
     {
-        Default,
         NeverHitSelf,
         AlwaysHitSelf,
     }
@@ -45,7 +44,6 @@ namespace RoR2
     [Flags]
     public enum PhysForceFlags
     {
-        None = 0,
     }
 
     public struct PhysForceInfo
@@ -147,11 +145,7 @@ namespace RoR2
                 victim.TakeDamage(new DamageInfo
                 {
                     attacker = attacker,
-                    inflictor = inflictor,
                     damage = damage,
-                    crit = isCrit,
-                    position = hurtBox.transform.position,
-                    procCoefficient = procCoefficient,
                     damageType = damageType,
                 });
             }
@@ -164,19 +158,11 @@ namespace RoR2
         public enum FalloffModel
         {
             None,
-            Linear,
             SweetSpot,
-        }
-
-        public struct HitPoint
-        {
-            public HurtBox hurtBox;
         }
 
         public struct Result
         {
-            public int hitCount;
-            public HitPoint[] hitPoints;
         }
 
         public GameObject attacker;
@@ -199,26 +185,20 @@ namespace RoR2
         // Hits every living body whose core lies within the radius and that is hostile (or is the attacker, when asked).
         public Result Fire()
         {
-            List<HitPoint> hits = new List<HitPoint>();
             foreach (CharacterBody body in UnityEngine.Object.FindObjectsOfType<CharacterBody>())
             {
                 HealthComponent victim = body.healthComponent;
                 if (!victim || !victim.alive || (body.corePosition - position).sqrMagnitude > radius * radius) continue;
                 bool self = body.gameObject == attacker;
                 if (self ? attackerFiltering != AttackerFiltering.AlwaysHitSelf : TeamComponent.Of(body.gameObject) == teamIndex) continue;
-                hits.Add(new HitPoint { hurtBox = body.hurtBoxGroup ? body.hurtBoxGroup.mainHurtBox : null });
                 victim.TakeDamage(new DamageInfo
                 {
                     attacker = attacker,
-                    inflictor = inflictor,
                     damage = baseDamage,
-                    crit = crit,
-                    position = body.corePosition,
-                    procCoefficient = procCoefficient,
                     damageType = damageType,
                 });
             }
-            return new Result { hitCount = hits.Count, hitPoints = hits.ToArray() };
+            return new Result();
         }
     }
 
@@ -227,8 +207,6 @@ namespace RoR2
         public enum FalloffModel
         {
             None,
-            DefaultBullet,
-            Buckshot,
         }
 
         public GameObject owner;
@@ -272,11 +250,7 @@ namespace RoR2
                 victim.TakeDamage(new DamageInfo
                 {
                     attacker = owner,
-                    inflictor = weapon ? weapon : owner,
                     damage = damage,
-                    crit = isCrit,
-                    position = hit.point,
-                    procCoefficient = procCoefficient,
                     damageType = damageType,
                 });
                 return;

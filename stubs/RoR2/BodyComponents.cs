@@ -109,8 +109,6 @@ namespace RoR2
 
         public Vector3 aimOrigin => transform.position;
 
-        public Ray GetAimRay() => new Ray(aimOrigin, aimDirection);
-
         // The frame is over: what is down now was down last frame.
         private void LateUpdate()
         {

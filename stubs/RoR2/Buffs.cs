@@ -1,16 +1,10 @@
-// Stand-in for the game's RoR2 buffs: BuffDef, BuffIndex and the game's own buffs that the plug-in names (blank, by name).
+// Stand-in for the game's RoR2 buffs: BuffDef and the game's own buffs that the plug-in names (blank, by name).
 using UnityEngine;
 
 namespace RoR2
 {
-    public enum BuffIndex
-    {
-        None = -1,
-    }
-
     public class BuffDef : ScriptableObject
     {
-        public BuffIndex buffIndex = BuffIndex.None;
         public Color buffColor = Color.white;
         public bool canStack;
         public bool isDebuff;

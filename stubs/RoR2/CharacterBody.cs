@@ -61,7 +61,6 @@ namespace RoR2
         private ModelLocator cachedModelLocator;
         private TeamComponent cachedTeamComponent;
         private InputBankTest cachedInputBank;
-        private CharacterMotor cachedCharacterMotor;
         private EquipmentSlot cachedEquipmentSlot;
 
         public HealthComponent healthComponent => Find(ref cachedHealthComponent);
@@ -69,7 +68,6 @@ namespace RoR2
         public ModelLocator modelLocator => Find(ref cachedModelLocator);
         public TeamComponent teamComponent => Find(ref cachedTeamComponent);
         public InputBankTest inputBank => Find(ref cachedInputBank);
-        public CharacterMotor characterMotor => Find(ref cachedCharacterMotor);
         public EquipmentSlot equipmentSlot => Find(ref cachedEquipmentSlot);
 
         public CharacterMaster master { get; set; }

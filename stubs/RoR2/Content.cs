@@ -43,13 +43,7 @@ namespace RoR2.ContentManagement
     {
         private readonly List<T> assets = new List<T>();
 
-        public int Length => assets.Count;
-
-        public T this[int i] => assets[i];
-
         public void Add(T[] newAssets) => assets.AddRange(newAssets.Where(a => a != null && !assets.Contains(a)));
-
-        public void Clear() => assets.Clear();
 
         public IEnumerator<T> GetEnumerator() => assets.GetEnumerator();
 
@@ -89,39 +83,11 @@ namespace RoR2.ContentManagement
         }
     }
 
-    public class ReadOnlyContentPack
-    {
-        private readonly ContentPack src;
-
-        public ReadOnlyContentPack(ContentPack src)
-        {
-            this.src = src;
-        }
-
-        public string identifier => src.identifier;
-        public IEnumerable<GameObject> bodyPrefabs => src.bodyPrefabs;
-        public IEnumerable<GameObject> masterPrefabs => src.masterPrefabs;
-        public IEnumerable<GameObject> projectilePrefabs => src.projectilePrefabs;
-        public IEnumerable<EffectDef> effectDefs => src.effectDefs;
-        public IEnumerable<SurvivorDef> survivorDefs => src.survivorDefs;
-        public IEnumerable<SkillDef> skillDefs => src.skillDefs;
-        public IEnumerable<SkillFamily> skillFamilies => src.skillFamilies;
-        public IEnumerable<Type> entityStateTypes => src.entityStateTypes;
-        public IEnumerable<BuffDef> buffDefs => src.buffDefs;
-        public IEnumerable<ItemDef> itemDefs => src.itemDefs;
-        public IEnumerable<ItemTierDef> itemTierDefs => src.itemTierDefs;
-        public IEnumerable<EquipmentDef> equipmentDefs => src.equipmentDefs;
-        public IEnumerable<UnlockableDef> unlockableDefs => src.unlockableDefs;
-        public IEnumerable<NetworkSoundEventDef> networkSoundEventDefs => src.networkSoundEventDefs;
-    }
-
     public static class ContentManager
     {
         public delegate void AddContentPackProviderDelegate(IContentPackProvider contentPackProvider);
 
         public static event Action<AddContentPackProviderDelegate> collectContentPackProviders;
-
-        public static ReadOnlyContentPack[] allLoadedContentPacks { get; private set; } = new ReadOnlyContentPack[0];
 
         // Host side: asks for the providers, runs each one's three steps to completion in order,
         // then gives every catalog its content with indices. The game's own content comes first.
@@ -138,7 +104,6 @@ namespace RoR2.ContentManagement
                 packs.Add(args.output);
             }
             foreach (IContentPackProvider p in providers) Complete(p.FinalizeAsync(new FinalizeAsyncArgs()));
-            allLoadedContentPacks = packs.Select(p => new ReadOnlyContentPack(p)).ToArray();
             Catalogs.Init(packs);
         }
 

@@ -52,11 +52,7 @@ namespace RoR2
     public class DamageInfo
     {
         public GameObject attacker;
-        public GameObject inflictor;
         public float damage;
-        public bool crit;
-        public Vector3 position;
-        public float procCoefficient = 1f;
         public DamageTypeCombo damageType;
     }
 

@@ -18,12 +18,6 @@ namespace RoR2
 
     public enum ItemTier
     {
-        Tier1,
-        Tier2,
-        Tier3,
-        Lunar,
-        Boss,
-        NoTier
     }
 
     public class ItemDef : ScriptableObject
@@ -65,14 +59,12 @@ namespace RoR2
     public class EquipmentDef : ScriptableObject
     {
         public EquipmentIndex equipmentIndex = EquipmentIndex.None;
-        public string nameToken;
     }
 
     public static class ColorCatalog
     {
         public enum ColorIndex
         {
-            None,
             Blood
         }
     }
@@ -89,8 +81,6 @@ namespace RoR2
         public int GetItemCount(ItemIndex itemIndex) => itemStacks.TryGetValue(itemIndex, out int n) ? n : 0;
 
         public int GetItemCount(ItemDef itemDef) => itemDef ? GetItemCount(itemDef.itemIndex) : 0;
-
-        public int GetItemCountEffective(ItemIndex itemIndex) => GetItemCount(itemIndex);
 
         public int GetItemCountEffective(ItemDef itemDef) => GetItemCount(itemDef);
 
@@ -146,7 +136,6 @@ namespace RoR2
     [Flags]
     public enum LimbFlags
     {
-        None = 0,
         RightArm = 1,
         RightCalf = 2
     }

@@ -5,18 +5,11 @@ namespace RoR2
 {
     public class Language
     {
-        public static readonly Language english = new Language("en");
+        public static readonly Language english = new Language();
 
         public static Language currentLanguage = english;
 
-        public readonly string name;
-
         private readonly Dictionary<string, string> strings = new Dictionary<string, string>();
-
-        public Language(string name)
-        {
-            this.name = name;
-        }
 
         // A token with no string in the current language falls back to English, then to the token itself.
         public static string GetString(string token) => currentLanguage.GetLocalizedStringByToken(token);

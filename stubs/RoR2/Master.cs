@@ -75,8 +75,6 @@ namespace RoR2
 
         public NetworkUser networkUser;
 
-        public CharacterMaster master => GetComponent<CharacterMaster>();
-
         public bool hasAuthority => networkUser && networkUser.isLocalPlayer;
 
         private void OnEnable() => instancesList.Add(this);
@@ -107,8 +105,6 @@ namespace RoR2
     public static class LocalUserManager
     {
         private static readonly List<LocalUser> localUsersList = new List<LocalUser>();
-
-        public static readonly ReadOnlyCollection<LocalUser> readOnlyLocalUsersList = localUsersList.AsReadOnly();
 
         public static LocalUser GetFirstLocalUser() => localUsersList.Count > 0 ? localUsersList[0] : null;
 

@@ -34,8 +34,6 @@ namespace RoR2
     public class PickupDef
     {
         public PickupIndex pickupIndex;
-        public string internalName;
-        public string nameToken;
         public ItemIndex itemIndex = ItemIndex.None;
         public EquipmentIndex equipmentIndex = EquipmentIndex.None;
     }
@@ -50,8 +48,8 @@ namespace RoR2
         internal static void Init(ItemDef[] items, EquipmentDef[] equipment)
         {
             var defs = new List<PickupDef>();
-            foreach (ItemDef i in items) defs.Add(new PickupDef { internalName = "ItemIndex." + i.name, nameToken = i.nameToken, itemIndex = i.itemIndex });
-            foreach (EquipmentDef e in equipment) defs.Add(new PickupDef { internalName = "EquipmentIndex." + e.name, nameToken = e.nameToken, equipmentIndex = e.equipmentIndex });
+            foreach (ItemDef i in items) defs.Add(new PickupDef { itemIndex = i.itemIndex });
+            foreach (EquipmentDef e in equipment) defs.Add(new PickupDef { equipmentIndex = e.equipmentIndex });
             for (int n = 0; n < defs.Count; n++) defs[n].pickupIndex = new PickupIndex(n);
             pickupDefs = defs.ToArray();
         }

@@ -52,8 +52,6 @@ namespace RoR2
     {
         public static Stage instance { get; private set; }
 
-        public SceneDef sceneDef;
-
         private void OnEnable() => instance = this;
 
         private void OnDisable()
@@ -82,8 +80,6 @@ namespace RoR2
             }).ToArray();
 
         public static SceneDef mostRecentSceneDef { get; internal set; }
-
-        public static IEnumerable<SceneDef> allSceneDefs => sceneDefs;
 
         public static SceneDef GetSceneDefForCurrentScene() => mostRecentSceneDef;
 
@@ -118,7 +114,6 @@ namespace RoR2
         public enum PlacementMode
         {
             Direct,
-            Approximate,
             NearestNode
         }
 
@@ -196,9 +191,6 @@ namespace RoR2
         public struct SpawnResult
         {
             public GameObject spawnedInstance;
-            public DirectorSpawnRequest spawnRequest;
-            public Vector3 position;
-            public Quaternion rotation;
             public bool success;
         }
 
@@ -207,7 +199,7 @@ namespace RoR2
         public virtual SpawnResult DoSpawn(Vector3 position, Quaternion rotation, DirectorSpawnRequest spawnRequest)
         {
             GameObject spawned = prefab ? Instantiate(prefab, position, rotation) : null;
-            return new SpawnResult { spawnedInstance = spawned, spawnRequest = spawnRequest, position = position, rotation = rotation, success = spawned };
+            return new SpawnResult { spawnedInstance = spawned, success = spawned };
         }
     }
 
@@ -216,7 +208,7 @@ namespace RoR2
     {
         public override SpawnResult DoSpawn(Vector3 position, Quaternion rotation, DirectorSpawnRequest spawnRequest)
         {
-            SpawnResult result = new SpawnResult { spawnRequest = spawnRequest, position = position, rotation = rotation };
+            SpawnResult result = new SpawnResult();
             CharacterMaster master = prefab ? Instantiate(prefab).GetComponent<CharacterMaster>() : null;
             if (!master) return result;
             if (spawnRequest.teamIndexOverride.HasValue) master.teamIndex = spawnRequest.teamIndexOverride.Value;
@@ -263,7 +255,6 @@ namespace RoR2
 
     public enum DifficultyIndex
     {
-        Easy,
         Normal,
         Hard,
         Eclipse1
@@ -272,12 +263,10 @@ namespace RoR2
     public class DifficultyDef
     {
         public readonly float scalingValue;
-        public readonly string nameToken;
 
-        public DifficultyDef(float scalingValue, string nameToken)
+        public DifficultyDef(float scalingValue)
         {
             this.scalingValue = scalingValue;
-            this.nameToken = nameToken;
         }
     }
 
@@ -285,10 +274,9 @@ namespace RoR2
     {
         private static readonly DifficultyDef[] difficultyDefs =
         {
-            new DifficultyDef(1f, "DIFFICULTY_EASY_NAME"),
-            new DifficultyDef(2f, "DIFFICULTY_NORMAL_NAME"),
-            new DifficultyDef(3f, "DIFFICULTY_HARD_NAME"),
-            new DifficultyDef(3.5f, "ECLIPSE_1_NAME")
+            new DifficultyDef(2f),
+            new DifficultyDef(3f),
+            new DifficultyDef(3.5f)
         };
 
         public static DifficultyDef GetDifficultyDef(DifficultyIndex difficultyIndex) =>

@@ -146,11 +146,8 @@ namespace RoR2
         public enum SkillOverridePriority
         {
             Default,
-            Loadout,
-            Upgrade,
             Replacement,
-            Contextual,
-            Network
+            Contextual
         }
 
         [Serializable]
@@ -206,7 +203,6 @@ namespace RoR2
 
         public int maxStock => skillDef ? skillDef.baseMaxStock : 0;
         public float finalRechargeInterval => skillDef ? Mathf.Max(0f, skillDef.baseRechargeInterval * cooldownScale) : 0f;
-        public float cooldownRemaining => stock >= maxStock ? 0f : finalRechargeInterval - rechargeStopwatch;
         public string skillNameToken => skillDef ? skillDef.skillNameToken : null;
         public EntityStateMachine stateMachine => skillDef ? EntityStateMachine.FindByCustomName(gameObject, skillDef.activationStateMachineName) : null;
         public CharacterBody characterBody => GetComponent<CharacterBody>();

@@ -8,7 +8,6 @@ namespace RoR2
 {
     public class SurvivorDef : ScriptableObject
     {
-        public SurvivorIndex survivorIndex = SurvivorIndex.None;
         public string cachedName;
         public GameObject bodyPrefab;
         public GameObject displayPrefab;
@@ -23,7 +22,6 @@ namespace RoR2
 
     public class UnlockableDef : ScriptableObject
     {
-        public UnlockableIndex index = UnlockableIndex.None;
         public string cachedName;
         public string nameToken;
         public Sprite achievementIcon;
@@ -95,17 +93,10 @@ namespace RoR2
 
     public class SkinDefParams : ScriptableObject
     {
-        public CharacterModel.RendererInfo[] rendererInfos;
-        public SkinDef.MeshReplacement[] meshReplacements;
-        public SkinDef.GameObjectActivation[] gameObjectActivations;
-
         public static SkinDefParams FromSkinDef(SkinDef skinDef)
         {
             SkinDefParams p = CreateInstance<SkinDefParams>();
             p.name = skinDef.name + "Params";
-            p.rendererInfos = skinDef.rendererInfos;
-            p.meshReplacements = skinDef.meshReplacements;
-            p.gameObjectActivations = skinDef.gameObjectActivations;
             return p;
         }
     }

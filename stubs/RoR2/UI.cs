@@ -1,7 +1,5 @@
 // Stand-in for the game's RoR2.UI: the HUD and its crosshair, character select with its survivor icons, event-system locators, language labels.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,10 +7,6 @@ namespace RoR2.UI
 {
     public class HUD : MonoBehaviour
     {
-        private static readonly List<HUD> instancesList = new List<HUD>();
-
-        public static readonly ReadOnlyCollection<HUD> readOnlyInstanceList = instancesList.AsReadOnly();
-
         public static event Action<HUD> onHudTargetChangedGlobal;
 
         public GameObject mainContainer;
@@ -21,10 +15,6 @@ namespace RoR2.UI
         private GameObject crosshair;
 
         public GameObject targetBodyObject => targetMaster ? targetMaster.GetBodyObject() : null;
-
-        private void OnEnable() => instancesList.Add(this);
-
-        private void OnDisable() => instancesList.Remove(this);
 
         // When the target's body changes, the HUD shows that body's crosshair and tells the listeners.
         private void Update()
@@ -39,7 +29,6 @@ namespace RoR2.UI
                 crosshair = Instantiate(body.defaultCrosshairPrefab, mainContainer.transform);
                 HudElement element = crosshair.GetComponent<HudElement>() ?? crosshair.AddComponent<HudElement>();
                 CrosshairController controller = crosshair.GetComponent<CrosshairController>() ?? crosshair.AddComponent<CrosshairController>();
-                element.hud = this;
                 element.targetCharacterBody = body;
                 controller.hudElement = element;
             }
@@ -49,10 +38,7 @@ namespace RoR2.UI
 
     public class HudElement : MonoBehaviour
     {
-        public HUD hud;
         public CharacterBody targetCharacterBody;
-
-        public GameObject targetBodyObject => targetCharacterBody ? targetCharacterBody.gameObject : null;
     }
 
     public class CrosshairController : MonoBehaviour

@@ -22,8 +22,6 @@ namespace UnityEngine.Networking
     {
         public readonly uint Value;
         public NetworkInstanceId(uint value) { Value = value; }
-        public static bool operator ==(NetworkInstanceId a, NetworkInstanceId b) => a.Value == b.Value;
-        public static bool operator !=(NetworkInstanceId a, NetworkInstanceId b) => a.Value != b.Value;
         public override bool Equals(object o) => o is NetworkInstanceId n && n.Value == Value;
         public override int GetHashCode() => Value.GetHashCode();
         public override string ToString() => Value.ToString();

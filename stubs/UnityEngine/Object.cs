@@ -19,10 +19,6 @@ namespace UnityEngine
             set => objectName = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
-
         public override string ToString() => name;
 
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
@@ -44,8 +40,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent);
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
@@ -61,17 +55,9 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Object Instantiate(Object original) => Clone(original, null);
-
         public static void Destroy(Object obj) => Lifecycle.Destroy(obj);
 
-        public static void Destroy(Object obj, float t) => Lifecycle.DestroyLater(obj, t);
-
         public static void DestroyImmediate(Object obj) => Lifecycle.Destroy(obj);
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
@@ -215,23 +201,6 @@ namespace UnityEngine
         }
     }
 
-    public enum HideFlags
-    {
-        None = 0,
-        HideAndDontSave = 61,
-        DontSave = 52
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
-    }
-
     public sealed class GameObject : Object
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
@@ -243,11 +212,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool withTransform)
@@ -269,8 +233,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
-        public bool CompareTag(string t) => tag == t;
-
         public void SetActive(bool value)
         {
             if (activeSelf == value) return;
@@ -285,26 +247,6 @@ namespace UnityEngine
                 activeSelf = false;
             }
         }
-
-        public static GameObject Find(string path)
-        {
-            string[] parts = path.Trim('/').Split('/');
-            foreach (GameObject g in all.ToArray())
-            {
-                if (!g || !g.activeInHierarchy || g.name != parts[parts.Length - 1]) continue;
-                Transform t = g.transform;
-                bool matches = true;
-                for (int i = parts.Length - 2; i >= 0 && matches; i--)
-                {
-                    t = t.parent;
-                    matches = t != null && t.name == parts[i];
-                }
-                if (matches && (!path.StartsWith("/") || t.parent == null)) return g;
-            }
-            return null;
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
@@ -329,19 +271,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => c && type.IsInstanceOfType(c));
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>() => components.Where(c => c is T && c).Cast<T>().ToArray();
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
@@ -354,12 +284,6 @@ namespace UnityEngine
             List<T> found = new List<T>();
             if (includeInactive || activeInHierarchy || transform.root == Stubs.Host.PrefabRoot) Collect(this, includeInactive, found);
             return found.ToArray();
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
         }
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> found)
@@ -379,13 +303,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
-        }
     }
 
     public class Component : Object
@@ -404,23 +321,11 @@ namespace UnityEngine
             set => ownerObject.name = value;
         }
 
-        public string tag
-        {
-            get => ownerObject.tag;
-            set => ownerObject.tag = value;
-        }
-
-        public bool CompareTag(string t) => ownerObject.CompareTag(t);
-
         public T GetComponent<T>() => ownerObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => ownerObject.GetComponent(type);
 
-        public bool TryGetComponent<T>(out T component) => ownerObject.TryGetComponent(out component);
-
         public T[] GetComponents<T>() => ownerObject.GetComponents<T>();
-
-        public void GetComponents<T>(List<T> results) => ownerObject.GetComponents(results);
 
         public T GetComponentInChildren<T>() => ownerObject.GetComponentInChildren<T>();
 
@@ -428,13 +333,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => ownerObject.GetComponentsInChildren<T>();
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => ownerObject.GetComponentsInChildren<T>(includeInactive);
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => ownerObject.GetComponentsInChildren(includeInactive, results);
-
         public T GetComponentInParent<T>() => ownerObject.GetComponentInParent<T>();
-
-        public T[] GetComponentsInParent<T>() => ownerObject.GetComponentsInParent<T>();
     }
 
     public class Behaviour : Component
@@ -453,17 +352,10 @@ namespace UnityEngine
                 if (live && value) Lifecycle.Call(this, "OnEnable");
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public void Invoke(string methodName, float time) => Lifecycle.InvokeLater(this, methodName, time);
-
-        public void CancelInvoke() => Lifecycle.CancelInvokes(this);
-
-        public static void print(object message) => Console.WriteLine(message);
     }
 
     public class ScriptableObject : Object
@@ -480,39 +372,10 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type)
-        {
-        }
-
-        public RequireComponent(Type type, Type type2)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    // Runs the lifecycle messages that Unity sends by name, and the deferred destroys and invokes.
+    // Runs the lifecycle messages that Unity sends by name.
     internal static class Lifecycle
     {
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly List<(float time, Object obj)> pendingDestroys = new List<(float, Object)>();
-        private static readonly List<(float time, MonoBehaviour target, string method)> pendingInvokes = new List<(float, MonoBehaviour, string)>();
 
         public static void Call(object target, string message)
         {
@@ -527,8 +390,6 @@ namespace UnityEngine
                 Stubs.Host.ReportError(target.GetType().Name + "." + message, e.InnerException);
             }
         }
-
-        public static bool Has(Type type, string message) => Find(type, message) != null;
 
         private static MethodInfo Find(Type type, string message)
         {
@@ -599,26 +460,6 @@ namespace UnityEngine
             if (live && c.awoken && c is Behaviour b && b.enabled) Call(c, "OnDisable");
             if (c.awoken) Call(c, "OnDestroy");
             c.destroyed = true;
-        }
-
-        public static void DestroyLater(Object obj, float delay) => pendingDestroys.Add((Time.time + delay, obj));
-
-        public static void InvokeLater(MonoBehaviour target, string method, float delay) => pendingInvokes.Add((Time.time + delay, target, method));
-
-        public static void CancelInvokes(MonoBehaviour target) => pendingInvokes.RemoveAll(p => p.target == (object)target);
-
-        public static void RunDue()
-        {
-            foreach (var p in pendingInvokes.Where(p => p.time <= Time.time).ToArray())
-            {
-                pendingInvokes.Remove(p);
-                if (p.target) Call(p.target, p.method);
-            }
-            foreach (var p in pendingDestroys.Where(p => p.time <= Time.time).ToArray())
-            {
-                pendingDestroys.Remove(p);
-                Destroy(p.obj);
-            }
         }
     }
 }

@@ -150,9 +150,6 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            castAll(origin, direction, 0f, maxDistance, layerMask, q);
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             castAll(ray.origin, ray.direction, 0f, maxDistance, layerMask, q);

@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public void SetColor(string prop, Color value) => colors[prop] = value;
-        public Color GetColor(string prop) => colors.TryGetValue(prop, out Color v) ? v : default;
     }
 
     public class Renderer : Component
@@ -93,7 +92,6 @@ namespace UnityEngine
             return layers.IndexOf(layerName);
         }
         public void SetLayerWeight(int layerIndex, float weight) => weights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => weights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f;
 
         public void Play(string stateName, int layer = -1) => Stubs_States[Math.Max(layer, 0)] = stateName;
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1) => Play(stateName, layer);

@@ -81,18 +81,6 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => localRotation.eulerAngles;
-            set => localRotation = Quaternion.Euler(value);
-        }
-
         public Vector3 forward
         {
             get => rotation * Vector3.forward;
@@ -105,18 +93,6 @@ namespace UnityEngine
             set => rotation = Quaternion.FromToRotation(Vector3.up, value);
         }
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
-
-        public void SetPositionAndRotation(Vector3 newPosition, Quaternion newRotation)
-        {
-            position = newPosition;
-            rotation = newRotation;
-        }
-
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -125,10 +101,6 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             return new Vector3(scale.x == 0f ? 0f : local.x / scale.x, scale.y == 0f ? 0f : local.y / scale.y, scale.z == 0f ? 0f : local.z / scale.z);
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
@@ -141,8 +113,6 @@ namespace UnityEngine
         }
 
         public void LookAt(Vector3 worldPosition) => forward = worldPosition - position;
-
-        public void LookAt(Transform target) => LookAt(target.position);
 
         internal void CopyPlacement(Transform old)
         {
@@ -162,17 +132,9 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
 
-        public static float fixedTime => time;
-
-        public static float unscaledTime => time;
-
         public static float deltaTime => fixedDeltaTime;
 
-        public static float unscaledDeltaTime => fixedDeltaTime;
-
         public static float fixedDeltaTime { get; set; } = 0.02f;
-
-        public static float timeScale { get; set; } = 1f;
 
         public static int frameCount { get; internal set; }
     }

@@ -84,10 +84,7 @@ namespace RoR2.Projectile
                 hurtBox.healthComponent.TakeDamage(new DamageInfo
                 {
                     attacker = owner,
-                    inflictor = gameObject,
                     damage = projectileDamage ? projectileDamage.damage : 0f,
-                    crit = projectileDamage && projectileDamage.crit,
-                    position = p,
                     damageType = projectileDamage ? projectileDamage.damageType : default,
                 });
                 Destroy(gameObject);
