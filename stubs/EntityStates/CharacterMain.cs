@@ -48,6 +48,8 @@ namespace EntityStates
             Vector3 move = bank ? bank.moveVector : Vector3.zero;
             if (hasCharacterMotor) characterMotor.moveDirection = move;
             if (hasCharacterDirection) characterDirection.moveVector = move;
+            // While the aim timer runs the body faces its aim, flattened.
+            if (hasCharacterDirection && bank && characterBody && characterBody.aimTimer > 0f) characterDirection.forward = new Vector3(bank.aimDirection.x, 0f, bank.aimDirection.z);
             ProcessJump();
         }
 

@@ -46,6 +46,8 @@ namespace Stubs
             stageRoot.AddComponent<ClassicStageInfo>();
             stageRoot.AddComponent<DirectorCore>();
             stageRoot.AddComponent<SceneDirector>();
+            // The stage's ground: its top is y = 0.
+            PlaceWorldBox(new Vector3(0f, -0.5f, 0f), new Vector3(1000f, 1f, 1000f)).transform.SetParent(stageRoot.transform);
             return stage;
         }
 
@@ -79,13 +81,18 @@ namespace Stubs
             return master;
         }
 
-        // A monster master of the given team with the body at bodyKey (a game asset, e.g. "Prefabs/CharacterBodies/LemurianBody") spawned at position.
-        public static CharacterBody SpawnMonster(string bodyKey, Vector3 position, TeamIndex team = TeamIndex.Monster)
+        // A monster master of the given team with the body at bodyKey (a game asset, e.g. "Prefabs/CharacterBodies/LemurianBody") spawned at position,
+        // with the given maximum health, full, and its hurt box on the game's hurt-box layer.
+        public static CharacterBody SpawnMonster(string bodyKey, Vector3 position, float maxHealth, TeamIndex team = TeamIndex.Monster)
         {
             CharacterMaster master = new GameObject("MonsterMaster").AddComponent<CharacterMaster>();
             master.bodyPrefab = LegacyResourcesAPI.Load<GameObject>(bodyKey) ?? throw new ArgumentException("No body at " + bodyKey);
             master.teamIndex = team;
-            return master.SpawnBody(position, Quaternion.identity);
+            CharacterBody body = master.SpawnBody(position, Quaternion.identity);
+            body.hurtBoxGroup.mainHurtBox.gameObject.layer = LayerIndex.entityPrecise.intVal;
+            body.baseMaxHealth = maxHealth;
+            body.RecalculateStats();
+            return body;
         }
 
         // A HUD whose main container has the main UI area, looking at target.

@@ -36,13 +36,24 @@ namespace RoR2
             velocity += force / mass;
         }
 
-        // Moves by velocity (no gravity); world geometry in the way stops the move, reports a hit and grounds on a floor;
-        // a body not rising stays grounded while a floor lies just below it.
+        // Walks toward moveDirection at the body's move speed, changing speed by its acceleration (times airControl in the air),
+        // and falls by gravity off the ground; world geometry in the way stops the move, reports a hit and grounds on a floor;
+        // a body not rising is grounded while a floor lies just below it.
         private void FixedUpdate()
         {
+            CharacterBody body = GetComponent<CharacterBody>();
+            bool grounded = velocity.y <= 0f && FloorBelow();
+            if (body)
+            {
+                Vector3 walk = Vector3.MoveTowards(new Vector3(velocity.x, 0f, velocity.z), new Vector3(moveDirection.x, 0f, moveDirection.z) * body.moveSpeed,
+                    body.acceleration * (grounded ? 1f : airControl) * Time.fixedDeltaTime);
+                velocity = new Vector3(walk.x, velocity.y, walk.z);
+            }
+            if (grounded) velocity.y = 0f;
+            else velocity += Physics.gravity * Time.fixedDeltaTime;
             Vector3 step = velocity * Time.fixedDeltaTime + rootMotion;
             rootMotion = Vector3.zero;
-            bool grounded = isGrounded && velocity.y <= 0f;
+            grounded = false;
             if (step != Vector3.zero && Physics.Raycast(transform.position, step, out RaycastHit hit, step.magnitude, LayerIndex.world.mask))
             {
                 // Stopping just short of the geometry leaves a later move away from it free.
@@ -56,19 +67,38 @@ namespace RoR2
                 }
             }
             transform.position += step;
-            if (velocity.y <= 0f && Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out RaycastHit floor, 0.2f, LayerIndex.world.mask) && floor.normal.y > 0.5f)
-            {
-                grounded = true;
-            }
+            if (velocity.y <= 0f && FloorBelow()) grounded = true;
             if (Motor) Motor.GroundingStatus.IsStableOnGround = grounded;
         }
+
+        private bool FloorBelow() => Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out RaycastHit floor, 0.2f, LayerIndex.world.mask) && floor.normal.y > 0.5f;
     }
 
     public class CharacterDirection : MonoBehaviour
     {
+        private Vector3 move;
+
         public Vector3 forward;
-        public Vector3 moveVector;
         public bool shouldDirectPitch;
+
+        // A move vector that isn't zero turns forward to it.
+        public Vector3 moveVector
+        {
+            get => move;
+            set
+            {
+                move = value;
+                if (value != Vector3.zero) forward = value;
+            }
+        }
+
+        // The model base faces forward on the horizontal plane; a zero vector keeps the old facing.
+        private void Update()
+        {
+            Vector3 flat = new Vector3(forward.x, 0f, forward.z);
+            ModelLocator locator = GetComponent<ModelLocator>();
+            if (flat != Vector3.zero && locator && locator.modelBaseTransform) locator.modelBaseTransform.rotation = Quaternion.LookRotation(flat);
+        }
     }
 
     public class RigidbodyMotor : MonoBehaviour

@@ -54,6 +54,8 @@ namespace RoR2
         private readonly Dictionary<BuffDef, int> buffs = new Dictionary<BuffDef, int>();
         private readonly List<TimedBuff> timedBuffs = new List<TimedBuff>();
         private bool sprinting;
+        // Counts down from SetAimTimer: while it runs, the body faces its aim.
+        internal float aimTimer;
 
         // Found on first use and kept, so a dead body still answers.
         private HealthComponent cachedHealthComponent;
@@ -99,6 +101,7 @@ namespace RoR2
 
         private void FixedUpdate()
         {
+            aimTimer -= Time.fixedDeltaTime;
             for (int i = timedBuffs.Count - 1; i >= 0; i--)
             {
                 if ((timedBuffs[i].timer -= Time.fixedDeltaTime) > 0f) continue;
@@ -180,6 +183,7 @@ namespace RoR2
 
         public void SetAimTimer(float duration)
         {
+            aimTimer = duration;
         }
 
         public void AddSpreadBloom(float value)

@@ -152,14 +152,18 @@ namespace Stubs
         }
 
         // "set <Type>.<field> @<path>": the field of the first such component in the asset refers to the
-        // object at path, as the field's type.
+        // object at path, as the field's type; "set <Type>.<field> <number>" gives a number field that number.
         private void Set(GameObject root, string target, string value, int line)
         {
-            if (!value.StartsWith("@")) throw Error(line, "expected @<path>");
             int dot = target.LastIndexOf('.');
             Type type = Resolve(target.Substring(0, Math.Max(dot, 0)), line);
             Component component = Array.Find(root.GetComponentsInChildren<Component>(true), c => type.IsInstanceOfType(c)) ?? throw Error(line, "no " + type.Name + " to set");
             FieldInfo field = type.GetField(target.Substring(dot + 1)) ?? throw Error(line, "no field " + target);
+            if (!value.StartsWith("@"))
+            {
+                field.SetValue(component, Convert.ChangeType(float.Parse(value, CultureInfo.InvariantCulture), field.FieldType));
+                return;
+            }
             Transform t = Child(root.transform, value.Substring(1));
             field.SetValue(component, field.FieldType == typeof(GameObject) ? t.gameObject : field.FieldType == typeof(Transform) ? t : (object)t.GetComponent(field.FieldType));
         }

@@ -98,6 +98,8 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5;
 
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
         // Enabled colliders on active objects whose layer is in the mask.
         private static IEnumerable<Collider> candidates(int mask, QueryTriggerInteraction q)
         {

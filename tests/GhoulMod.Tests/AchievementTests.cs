@@ -163,19 +163,23 @@ namespace GhoulMod.Tests
             Assert.Empty(Host.Errors);
         }
 
+        // The same user: a slow first run, then a second run that lands on the moon at 120 s and meets the final boss 40 s later.
         [Fact]
-        public void SpeedrunNeedsTheFinalBossWithinAMinuteOfTheMoon()
+        public void SpeedrunNeedsTheFinalBossWithinAMinuteOfEachMoonLanding()
         {
-            foreach (bool late in new[] { true, false })
+            Play();
+            foreach ((float landing, float wait) in new[] { (30f, 75f), (120f, 40f) })
             {
-                Play();
-                Host.StepSeconds(30f);
+                Run.instance.SetRunStopwatch(landing);
                 Host.StartStage("moon2");
                 Host.Step();
-                Host.StepSeconds(late ? 61f : 59f);
+                Host.StepSeconds(wait);
                 new GameObject("Encounter").AddComponent<EntityStateMachine>().SetState(new PreEncounter());
-                Assert.Equal(!late, Has("speedrun"));
+                Assert.Equal(landing == 120f, Has("speedrun"));
+                Host.StartRun();
+                SpawnGhoul();
             }
+            Assert.True(user.userProfile.HasUnlockable(GhoulUnlockables.speedrunUnlockableDef));
         }
     }
 }

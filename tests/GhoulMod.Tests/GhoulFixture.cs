@@ -7,8 +7,8 @@ using Xunit;
 
 namespace GhoulMod.Tests
 {
-    // Loads the plug-in once, as BepInEx would, with the cursed setting on and the options menu present.
-    public class GhoulFixture
+    // Loads the plug-in once, as BepInEx would, with the cursed setting on and the options menu present; its config folder goes when the tests end.
+    public class GhoulFixture : IDisposable
     {
         public readonly string ConfigDir = Path.Combine(Path.GetTempPath(), "ghoulmod-tests-" + Guid.NewGuid().ToString("N"));
 
@@ -19,6 +19,8 @@ namespace GhoulMod.Tests
             Host.RegisterPlugin("com.rune580.riskofoptions");
             Host.LoadPlugins(Path.Combine(AppContext.BaseDirectory, "GhoulMod.dll"), ConfigDir);
         }
+
+        public void Dispose() => Directory.Delete(ConfigDir, true);
     }
 
     [CollectionDefinition("Ghoul")]

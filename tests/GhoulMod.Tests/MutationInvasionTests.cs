@@ -206,7 +206,7 @@ namespace GhoulMod.Tests
             Kill(ferals[1].GetBody(), ghoul);
 
             Assert.Null(Object.FindObjectOfType<PickupPickerController>());
-            Assert.Equal(wep.rageThreshold, wep.rageValue);
+            Assert.True(wep.rageValue >= wep.rageThreshold);
         }
     }
 }

@@ -21,18 +21,13 @@ namespace GhoulMod.Tests
             Host.ResetWorld();
         }
 
-        // A player's ghoul on a floor, past its spawn state, hurt so that heals show; it never crits.
-        private static CharacterBody Ghoul(uint secondary = 0, float hurt = 50f)
+        // A player's ghoul past its spawn state, hurt so that heals show.
+        private static CharacterBody Ghoul(uint secondary = 0)
         {
-            CharacterBody body = TestWorld.SpawnGhoul((TestWorld.Secondary, secondary));
-            Host.PlaceWorldBox(new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200));
-            body.baseCrit = 0f;
-            body.RecalculateStats();
-            Host.StepSeconds(5f);
-            body.healthComponent.TakeDamage(new DamageInfo { damage = hurt });
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Secondary, secondary));
+            body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
             return body;
         }
-
 
         // Steps the frames and lists the states the machine goes through.
         private static List<Type> Watch(CharacterBody body, string machine, int frames)
@@ -57,7 +52,8 @@ namespace GhoulMod.Tests
         public void HeldPrimaryStabsInAlternatingStepsAndHealsOnHitsOnly()
         {
             CharacterBody body = Ghoul();
-            CharacterBody near = TestWorld.SpawnMonster(new Vector3(0, 0, 2), 1000f), far = TestWorld.SpawnMonster(new Vector3(0, 0, 30), 1000f);
+            CharacterBody near = TestWorld.SpawnMonster(new Vector3(-2, 0, 0), 1000f), ahead = TestWorld.SpawnMonster(new Vector3(0, 0, 2), 1000f);
+            body.inputBank.aimDirection = new Vector3(-1, 0, 0);
             float health = body.healthComponent.health, full = body.healthComponent.fullHealth;
             var swings = new List<int>();
 
@@ -72,10 +68,10 @@ namespace GhoulMod.Tests
 
             Assert.Equal(new[] { 0, 1 }, swings);
             Assert.Equal(1000f - 2 * 2.6f * body.damage, near.healthComponent.health, 3);
-            Assert.Equal(1000f, far.healthComponent.health);
+            Assert.Equal(1000f, ahead.healthComponent.health);
             Assert.Equal(health + 2 * 0.03f * full, body.healthComponent.health, 3);
 
-            near.transform.position = new Vector3(0, 0, 10);
+            near.transform.position = new Vector3(-10, 0, 0);
             body.inputBank.skill1.PushState(true);
             Host.Step(2);
             Assert.IsType<TentacleStrike>(TestWorld.State(body, "Weapon"));
@@ -87,9 +83,8 @@ namespace GhoulMod.Tests
         [Fact]
         public void EnragedPrimaryIsTenderizeSweepingWideAndHealingMore()
         {
-            CharacterBody body = Ghoul(hurt: 130f);
-            Host.StepSeconds(3f);
-            Assert.True(body.GetComponent<GhoulWeaponComponent>().isEnraged);
+            CharacterBody body = TestWorld.ReadyGhoul();
+            Assert.True(TestWorld.Enrage(body).isEnraged);
             CharacterBody aside = TestWorld.SpawnMonster(new Vector3(2.5f, 0, 2), 1000f);
             float health = body.healthComponent.health;
 

@@ -92,20 +92,63 @@ namespace GhoulMod.Tests
         }
 
         [Fact]
-        public void RageDrainsAfterGraceAndIsClampedToZeroAndThreshold()
+        public void MainStateWalksAtMoveSpeedFacingTheWayItGoesStopsAndComesDownFromAJump()
+        {
+            CharacterBody body = TestWorld.ReadyGhoul();
+            var motor = body.GetComponent<CharacterMotor>();
+            body.inputBank.moveVector = Vector3.right;
+            Host.StepSeconds(1f);
+            Assert.Equal(body.moveSpeed, motor.velocity.x, 3);
+            Assert.True(body.modelLocator.modelBaseTransform.forward == Vector3.right);
+            body.inputBank.moveVector = Vector3.zero;
+            Host.StepSeconds(1f);
+            Assert.True(motor.velocity == Vector3.zero);
+            Assert.True(body.modelLocator.modelBaseTransform.forward == Vector3.right);
+
+            body.inputBank.jump.PushState(true);
+            Host.Step();
+            body.inputBank.jump.PushState(false);
+            Host.StepSeconds(0.5f);
+            Assert.True(body.transform.position.y > 3f);
+            Host.StepSeconds(4f);
+            Assert.InRange(body.transform.position.y, 0f, 0.01f);
+            Assert.True(motor.isGrounded);
+        }
+
+        // Hits dealt give rage by the hunger and hold off the drain for their grace; rage stays between zero and the threshold.
+        [Fact]
+        public void RageFromHitsDealtWaitsOutItsGraceThenDrainsAndIsClamped()
         {
             CharacterBody body = TestWorld.ReadyGhoul();
             var wep = body.GetComponent<GhoulWeaponComponent>();
-            wep.AddEnraged(100f, 1f);
-            Assert.Equal(30f, wep.rageValue, 3);
-            Host.StepSeconds(1.3f);
-            Assert.Equal(30f, wep.rageValue, 3);
-            Host.StepSeconds(0.2f);
-            float rage = wep.rageValue;
-            Host.StepSeconds(1f);
-            Assert.Equal(rage - 0.1f * wep.rageThreshold, wep.rageValue, 2);
-            Host.StepSeconds(3f);
+            CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 2f), 1000f);
+            near.healthComponent.TakeDamage(new DamageInfo { damage = 50f, attacker = TestWorld.SpawnMonster(new Vector3(5f, 0f, 0f)).gameObject });
             Assert.Equal(0f, wep.rageValue);
+
+            float Strike()
+            {
+                float health = near.healthComponent.health;
+                body.inputBank.skill1.PushState(true);
+                Host.Step();
+                body.inputBank.skill1.PushState(false);
+                for (int i = 0; i < 50 && near.healthComponent.health == health; i++) Host.Step();
+                return health - near.healthComponent.health;
+            }
+            Assert.Equal(31.2f, Strike(), 3);
+            Assert.Equal(9.36f, wep.rageValue, 3);
+            Host.StepSeconds(0.38f);
+            Assert.Equal(9.36f, wep.rageValue, 3);
+            Host.Step(3);
+            float rage = wep.rageValue;
+            Assert.True(rage < 9.36f);
+            Host.StepSeconds(0.5f);
+            Assert.Equal(rage - 0.05f * wep.rageThreshold, wep.rageValue, 2);
+            Host.StepSeconds(1f);
+            Assert.Equal(0f, wep.rageValue);
+
+            body.AddTimedBuff(GhoulBuffs.hungerBuff, 3f);
+            Assert.Equal(31.2f, Strike(), 3);
+            Assert.Equal(9.36f * 2.2f, wep.rageValue, 3);
 
             Hurt(body, 130f);
             Assert.True(wep.rageValue > wep.rageThreshold);
@@ -126,8 +169,7 @@ namespace GhoulMod.Tests
             var model = body.modelLocator.modelTransform.GetComponent<CharacterModel>();
             var skills = body.skillLocator;
             var baseSkills = new[] { skills.primary.skillDef, skills.utility.skillDef, skills.special.skillDef };
-            Hurt(body, 130f);
-            Host.StepSeconds(3f);
+            TestWorld.Enrage(body);
 
             Assert.Same(GhoulSurvivor.tendrilSlapDef, skills.primary.skillDef);
             Assert.Same(altSkills ? GhoulSurvivor.pointSlamSkillDef : GhoulSurvivor.spinSkillDef, skills.utility.skillDef);
@@ -159,8 +201,7 @@ namespace GhoulMod.Tests
             Host.StepSeconds(4f);
             Assert.Equal(body.baseArmor, body.armor);
 
-            Hurt(body, 130f);
-            Host.StepSeconds(3f);
+            TestWorld.Enrage(body);
             body.isSprinting = true;
             Assert.Equal(body.baseMoveSpeed * (1.45f + 0.57f), body.moveSpeed, 3);
         }

@@ -1,4 +1,5 @@
 using EntityStates;
+using GhoulMod.Survivors.Ghoul.Components;
 using RoR2;
 using Stubs;
 using UnityEngine;
@@ -34,16 +35,16 @@ namespace GhoulMod.Tests
             return body;
         }
 
+        // A hit taken that fills the rage bar, then the transition into Feral Rage.
+        public static GhoulWeaponComponent Enrage(CharacterBody body)
+        {
+            body.healthComponent.TakeDamage(new DamageInfo { damage = 130f });
+            Host.StepSeconds(3f);
+            return body.GetComponent<GhoulWeaponComponent>();
+        }
+
         public static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;
 
-        // The placeholder body has no health of its own: it gets the given maximum, full; its hurt box goes where bullets meet it.
-        public static CharacterBody SpawnMonster(Vector3 position, float health = 100f)
-        {
-            CharacterBody body = Host.SpawnMonster("Prefabs/CharacterBodies/LemurianBody", position);
-            body.hurtBoxGroup.mainHurtBox.gameObject.layer = LayerIndex.entityPrecise.intVal;
-            body.baseMaxHealth = health;
-            body.RecalculateStats();
-            return body;
-        }
+        public static CharacterBody SpawnMonster(Vector3 position, float health = 100f) => Host.SpawnMonster("Prefabs/CharacterBodies/LemurianBody", position, health);
     }
 }

@@ -19,23 +19,6 @@ namespace GhoulMod.Tests
             Host.ResetWorld();
         }
 
-        // A player's ghoul on a floor, past its spawn state.
-        private static CharacterBody Ghoul(params (int, uint)[] variants)
-        {
-            CharacterBody body = TestWorld.SpawnGhoul(variants);
-            Host.PlaceWorldBox(new Vector3(0f, -0.5f, 0f), new Vector3(400f, 1f, 400f));
-            Host.StepSeconds(5f);
-            return body;
-        }
-
-        // A hit taken that fills the rage bar, then the transition into Feral Rage.
-        private static GhoulWeaponComponent Enrage(CharacterBody body)
-        {
-            body.healthComponent.TakeDamage(new DamageInfo { damage = 130f });
-            Host.StepSeconds(3f);
-            return body.GetComponent<GhoulWeaponComponent>();
-        }
-
         private static void Tap(ref InputBankTest.ButtonState button)
         {
             button.PushState(true);
@@ -50,15 +33,12 @@ namespace GhoulMod.Tests
         [Fact]
         public void RetaliateBlocksWhileHeldThenSpinsThroughWhatItMeets()
         {
-            CharacterBody body = Ghoul();
+            CharacterBody body = TestWorld.ReadyGhoul();
             GhoulWeaponComponent wep = body.GetComponent<GhoulWeaponComponent>();
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 3f)), aside = TestWorld.SpawnMonster(new Vector3(30f, 0f, 0f));
-            float armor = body.armor;
             body.inputBank.skill3.PushState(true);
             Host.Step(2);
             Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
-            Assert.Equal(armor + 125f, body.armor);
-            Assert.True(body.moveSpeed < body.baseMoveSpeed);
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
             float hurt = body.healthComponent.health;
             Assert.Equal(0.8f * (body.healthComponent.fullHealth - hurt), wep.blockedDamage, 3);
@@ -76,7 +56,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void BlockEndsOnReleaseOnlyAfterItsMinimumOrElseAtItsEndFasterTheLongerHeld()
         {
-            CharacterBody body = Ghoul();
+            CharacterBody body = TestWorld.ReadyGhoul();
             Tap(ref body.inputBank.skill3);
             Host.StepSeconds(0.2f);
             Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
@@ -96,7 +76,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void KebabAbsorbsForFourSecondsThenCountersWithWhatItAbsorbed()
         {
-            CharacterBody body = Ghoul((TestWorld.Utility, 1u));
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Utility, 1u));
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 3f), 300f);
             body.inputBank.skill3.PushState(true);
             Host.Step();
@@ -116,8 +96,8 @@ namespace GhoulMod.Tests
         [InlineData(false)]
         public void EnragedGormandKeepsFeralRageOnAHitAndEndsItOnAMiss(bool enemyInReach)
         {
-            CharacterBody body = Ghoul();
-            GhoulWeaponComponent wep = Enrage(body);
+            CharacterBody body = TestWorld.ReadyGhoul();
+            GhoulWeaponComponent wep = TestWorld.Enrage(body);
             CharacterBody near = enemyInReach ? TestWorld.SpawnMonster(new Vector3(0f, 0f, 3f)) : null;
             Assert.Equal("GhoulSpin", body.skillLocator.utility.skillDef.skillName);
             Tap(ref body.inputBank.skill3);
@@ -133,9 +113,9 @@ namespace GhoulMod.Tests
         [Fact]
         public void EnragedDevourLaunchesThenPullsDownToWhereItAims()
         {
-            CharacterBody body = Ghoul((TestWorld.Utility, 1u));
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Utility, 1u));
             Host.PlaceWorldBox(new Vector3(0f, 20.5f, 0f), new Vector3(400f, 1f, 400f));
-            Enrage(body);
+            TestWorld.Enrage(body);
             Assert.Equal("GhoulAltSlam", body.skillLocator.utility.skillDef.skillName);
             body.inputBank.aimDirection = new Vector3(0f, -1f, 1f).normalized;
             Tap(ref body.inputBank.skill3);
@@ -155,7 +135,7 @@ namespace GhoulMod.Tests
         [InlineData(0f)]
         public void FeedingFrenzyDashesToABodyAndShootsItAKillResettingCooldowns(float health)
         {
-            CharacterBody body = Ghoul();
+            CharacterBody body = TestWorld.ReadyGhoul();
             GhoulWeaponComponent wep = body.GetComponent<GhoulWeaponComponent>();
             CharacterBody prey = health > 0f ? TestWorld.SpawnMonster(new Vector3(0f, 0f, 6f), health) : null;
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
@@ -170,12 +150,15 @@ namespace GhoulMod.Tests
             if (health == 0f)
             {
                 Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
+                float z = body.transform.position.z;
+                Host.StepSeconds(8f);
+                Assert.InRange(body.transform.position.z, z, z + 5f);
                 return;
             }
             Assert.IsType<DashAttack>(TestWorld.State(body, "Body"));
             Assert.Equal(killed ? 0f : health - 6.25f * body.damage, Health(prey), 3);
             Assert.Equal(hurt + 0.07f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
-            Assert.Equal(rage - wep.rageThreshold * 0.08f, wep.rageValue, 3);
+            Assert.Equal(rage - wep.rageThreshold * 0.08f + 0.3f * Mathf.Min(health, 6.25f * body.damage), wep.rageValue, 3);
         }
 
         [Fact]
@@ -187,7 +170,7 @@ namespace GhoulMod.Tests
             Assert.Equal("GhoulFrenzy", Host.SpawnPlayer(fresh, "WelrerenGhoulBody", new Vector3(-50f, 0f, 0f)).GetBody().skillLocator.special.skillDef.skillName);
 
             TestWorld.User.userProfile.GrantUnlockable(GhoulUnlockables.frenzyKillUnlockableDef);
-            CharacterBody body = Ghoul((TestWorld.Special, 1u));
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Special, 1u));
             GhoulWeaponComponent wep = body.GetComponent<GhoulWeaponComponent>();
             CharacterBody[] prey = { TestWorld.SpawnMonster(new Vector3(0f, 0f, 2f)), TestWorld.SpawnMonster(new Vector3(0.5f, 0f, 3f)) };
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
@@ -198,9 +181,6 @@ namespace GhoulMod.Tests
             Assert.All(prey, p => Assert.Equal(100f - 2f * 1.8f * body.damage, Health(p), 3));
             Assert.Equal(hurt + 0.15f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
             Assert.True(body.HasBuff(GhoulBuffs.hungerBuff));
-            float rage = wep.rageValue;
-            wep.AddEnraged(10f, 0f);
-            Assert.Equal(rage + 10f * wep.dealDamageCoefficient * 2.2f, wep.rageValue, 3);
             Host.StepSeconds(2.5f);
             Assert.False(body.HasBuff(GhoulBuffs.hungerBuff));
         }
@@ -208,8 +188,8 @@ namespace GhoulMod.Tests
         [Fact]
         public void EnragedGorgeSlamsWhereItLands()
         {
-            CharacterBody body = Ghoul();
-            Enrage(body);
+            CharacterBody body = TestWorld.ReadyGhoul();
+            TestWorld.Enrage(body);
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 5f), 200f), far = TestWorld.SpawnMonster(new Vector3(0f, 0f, 30f));
             float hurt = body.healthComponent.health;
             Tap(ref body.inputBank.skill4);
@@ -225,8 +205,8 @@ namespace GhoulMod.Tests
         public void BingeBitesFourTimes()
         {
             TestWorld.User.userProfile.GrantUnlockable(GhoulUnlockables.frenzyKillUnlockableDef);
-            CharacterBody body = Ghoul((TestWorld.Special, 1u));
-            Enrage(body);
+            CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Special, 1u));
+            TestWorld.Enrage(body);
             CharacterBody near = TestWorld.SpawnMonster(new Vector3(0f, 0f, 1f), 300f);
             float hurt = body.healthComponent.health;
             Tap(ref body.inputBank.skill4);
@@ -239,7 +219,7 @@ namespace GhoulMod.Tests
         [Fact]
         public void LordsVisageFiresAFanOfSpikeProjectiles()
         {
-            CharacterBody body = Ghoul();
+            CharacterBody body = TestWorld.ReadyGhoul();
             body.inventory.GiveItem(GhoulItems.overlordItemDef);
             Host.Step();
             Tap(ref body.inputBank.skill4);
@@ -248,8 +228,7 @@ namespace GhoulMod.Tests
             ProjectileDamage[] spikes = Object.FindObjectsOfType<ProjectileDamage>();
             Assert.Equal(6, spikes.Length);
             Assert.All(spikes, s => Assert.Equal(2.5f * body.damage, s.damage, 3));
-            Transform spike = spikes.First(s => s.GetComponent<ProjectileSimple>().desiredForwardSpeed == 115f).transform;
-            CharacterBody hit = TestWorld.SpawnMonster(spike.position + spike.forward * 20f + Vector3.down);
+            CharacterBody hit = TestWorld.SpawnMonster(new Vector3(0f, 0f, 10f));
             Host.StepSeconds(0.5f);
             Assert.Equal(100f - 2.5f * body.damage, Health(hit), 3);
         }

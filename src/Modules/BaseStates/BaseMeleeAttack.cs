@@ -38,7 +38,7 @@ namespace GhoulMod.Modules.BaseStates
         protected NetworkSoundEventIndex impactSound = NetworkSoundEventIndex.Invalid;
 
         public float duration;
-        protected bool hasFired;
+        private bool hasFired;
         private float hitPauseTimer;
         protected OverlapAttack attack;
         protected bool inHitPause;

@@ -776,6 +776,10 @@ namespace GhoulMod.Survivors.Ghoul
                     damageReport.victimBody.GetComponent<GhoulWeaponComponent>().rageValue += damageReport.damageDealt * damageReport.victimBody.GetComponent<GhoulWeaponComponent>().takeDamageCoefficient;
                 }
             }
+            if (damageReport.attacker && damageReport.attackerBody && damageReport.attackerBody.baseNameToken == bodyInfo.bodyNameToken)
+            {
+                damageReport.attackerBody.GetComponent<GhoulWeaponComponent>().AddEnraged(damageReport.damageDealt, 0f);
+            }
         }
 
         private void CharacterBody_OnInventoryChanged(On.RoR2.CharacterBody.orig_OnInventoryChanged orig, CharacterBody self)

@@ -55,7 +55,7 @@ namespace GhoulMod.Survivors.Ghoul.Achievements
         {
             if (CheckMoonScene())
             {
-                thresholdTime = timer + addedTime;
+                thresholdTime = Run.instance.GetRunStopwatch() + addedTime;
             }
 
             orig(self);
