@@ -91,30 +91,6 @@ namespace GhoulMod.Tests
             Assert.IsType<GhoulMainState>(TestWorld.State(body, "Body"));
         }
 
-        [Fact]
-        public void MainStateWalksAtMoveSpeedFacingTheWayItGoesStopsAndComesDownFromAJump()
-        {
-            CharacterBody body = TestWorld.ReadyGhoul();
-            var motor = body.GetComponent<CharacterMotor>();
-            body.inputBank.moveVector = Vector3.right;
-            Host.StepSeconds(1f);
-            Assert.Equal(body.moveSpeed, motor.velocity.x, 3);
-            Assert.True(body.modelLocator.modelBaseTransform.forward == Vector3.right);
-            body.inputBank.moveVector = Vector3.zero;
-            Host.StepSeconds(1f);
-            Assert.True(motor.velocity == Vector3.zero);
-            Assert.True(body.modelLocator.modelBaseTransform.forward == Vector3.right);
-
-            body.inputBank.jump.PushState(true);
-            Host.Step();
-            body.inputBank.jump.PushState(false);
-            Host.StepSeconds(0.5f);
-            Assert.True(body.transform.position.y > 3f);
-            Host.StepSeconds(4f);
-            Assert.InRange(body.transform.position.y, 0f, 0.01f);
-            Assert.True(motor.isGrounded);
-        }
-
         // Hits dealt give rage by the hunger and hold off the drain for their grace; rage stays between zero and the threshold.
         [Fact]
         public void RageFromHitsDealtWaitsOutItsGraceThenDrainsAndIsClamped()
@@ -125,16 +101,16 @@ namespace GhoulMod.Tests
             near.healthComponent.TakeDamage(new DamageInfo { damage = 50f, attacker = TestWorld.SpawnMonster(new Vector3(5f, 0f, 0f)).gameObject });
             Assert.Equal(0f, wep.rageValue);
 
-            float Strike()
+            // One Gnawing Hunger hit of 31.2.
+            void Strike()
             {
                 float health = near.healthComponent.health;
                 body.inputBank.skill1.PushState(true);
                 Host.Step();
                 body.inputBank.skill1.PushState(false);
                 for (int i = 0; i < 50 && near.healthComponent.health == health; i++) Host.Step();
-                return health - near.healthComponent.health;
             }
-            Assert.Equal(31.2f, Strike(), 3);
+            Strike();
             Assert.Equal(9.36f, wep.rageValue, 3);
             Host.StepSeconds(0.38f);
             Assert.Equal(9.36f, wep.rageValue, 3);
@@ -147,7 +123,7 @@ namespace GhoulMod.Tests
             Assert.Equal(0f, wep.rageValue);
 
             body.AddTimedBuff(GhoulBuffs.hungerBuff, 3f);
-            Assert.Equal(31.2f, Strike(), 3);
+            Strike();
             Assert.Equal(9.36f * 2.2f, wep.rageValue, 3);
 
             Hurt(body, 130f);

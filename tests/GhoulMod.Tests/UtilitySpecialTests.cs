@@ -171,7 +171,6 @@ namespace GhoulMod.Tests
 
             TestWorld.User.userProfile.GrantUnlockable(GhoulUnlockables.frenzyKillUnlockableDef);
             CharacterBody body = TestWorld.ReadyGhoul((TestWorld.Special, 1u));
-            GhoulWeaponComponent wep = body.GetComponent<GhoulWeaponComponent>();
             CharacterBody[] prey = { TestWorld.SpawnMonster(new Vector3(0f, 0f, 2f)), TestWorld.SpawnMonster(new Vector3(0.5f, 0f, 3f)) };
             body.healthComponent.TakeDamage(new DamageInfo { damage = 50f });
             float hurt = body.healthComponent.health;
