@@ -214,6 +214,7 @@ public class GhoulInvasionManager : MonoBehaviour
             // copy.
             if (master.teamIndex == TeamIndex.Player &&
                 master.playerCharacterMasterController &&
+                master.GetBody() &&
                 master.GetBody().baseNameToken == "WELREREN_GHOUL_NAME")
             {
                 CreateDoppelganger(master);

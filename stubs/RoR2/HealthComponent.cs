@@ -89,7 +89,6 @@ namespace RoR2
         PercentIgniteOnHit = 1 << 4,
         BlightOnHit = 1 << 5,
         ResetCooldownsOnKill = 1 << 6,
-        VoidDeath = 1 << 7,
     }
 
     [Flags]
@@ -127,6 +126,8 @@ namespace RoR2
         public static DamageTypeCombo GenericSpecial => new DamageTypeCombo(DamageType.Generic, DamageTypeExtended.Generic, DamageSource.Special);
 
         public static implicit operator DamageTypeCombo(DamageType damageType) => new DamageTypeCombo(damageType, DamageTypeExtended.Generic, DamageSource.NoneSpecified);
+
+        public static DamageTypeCombo operator |(DamageTypeCombo a, DamageTypeCombo b) => new DamageTypeCombo(a.damageType | b.damageType, a.damageTypeExtended | b.damageTypeExtended, a.damageSource | b.damageSource);
     }
 
     public enum DamageColorIndex : byte

@@ -42,6 +42,8 @@ namespace GhoulMod.Tests
         {
             CharacterBody ghoul = Ghoul();
             TeleporterInteraction tp = Host.PlaceTeleporter(new Vector3(200f, 0f, 0f));
+            CharacterMaster dead = Host.SpawnPlayer(Host.AddLocalUser("Dead"), "WelrerenGhoulBody", new Vector3(0f, 0f, -20f));
+            Object.Destroy(dead.GetBody().gameObject);
             Assert.Same(Assert.Single(ghoul.master.GetComponents<GhoulInvasionManager>()), ghoul.GetComponent<GhoulWeaponComponent>()._invasion);
             Assert.Empty(Ferals());
 
@@ -74,13 +76,17 @@ namespace GhoulMod.Tests
             Assert.Equal(0f, wep.rageValue);
             PickupPickerController picker = Object.FindObjectOfType<PickupPickerController>();
             Assert.Equal("WelrerenGhoulEssence", picker.name.Replace("(Clone)", ""));
-            ItemDef[] table = { GhoulItems.defaultEnragedItemDef, GhoulItems.slamItemDef, GhoulItems.thirdEyeItemDef };
-            ItemDef[] offered = picker.options.Select(o => ItemCatalog.GetItemDef(PickupCatalog.GetPickupDef(o.pickupIndex).itemIndex)).ToArray();
+            ItemDef[] table = { GhoulItems.defaultEnragedItemDef, GhoulItems.slamItemDef, GhoulItems.thirdEyeItemDef, GhoulItems.overlordItemDef };
+            ItemDef Item(PickupIndex p) => ItemCatalog.GetItemDef(PickupCatalog.GetPickupDef(p).itemIndex);
+            ItemDef[] offered = picker.options.Select(o => Item(o.pickupIndex)).ToArray();
             Assert.Equal(2, offered.Distinct().Count());
             Assert.All(offered, d => Assert.Contains(d, table));
             picker.SubmitChoice(1).AttemptGrant(ghoul);
             Assert.Equal(1, ghoul.inventory.GetItemCount(offered[1]));
             Assert.Empty(Host.Errors);
+
+            PickupIndex[] all = ScriptableObject.CreateInstance<GhoulItemDropTable>().GenerateUniqueDrops(4, new Xoroshiro128Plus(1UL));
+            Assert.Equal(table.OrderBy(d => d.name), all.Select(Item).OrderBy(d => d.name));
         }
 
         [Fact]

@@ -167,6 +167,17 @@ namespace GhoulMod.Tests
             Assert.Equal(1000f - 2f * body.damage, left.healthComponent.health, 3);
             Assert.Equal(1000f - 2f * body.damage, right.healthComponent.health, 3);
             Assert.Equal(health + 0.2f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
+
+            health = body.healthComponent.health;
+            body.transform.position = new Vector3(0, 0, 14);
+            TestWorld.OnRemotePeer(body, () =>
+            {
+                EntityStateMachine.FindByCustomName(body.gameObject, "Body").SetNextState(new AltGrappleFallState());
+                Host.Step(3);
+                Assert.IsType<AltGrappleFallState>(TestWorld.State(body, "Body"));
+            });
+            Assert.Equal(1000f - 2f * body.damage, left.healthComponent.health, 3);
+            Assert.Equal(health, body.healthComponent.health);
         }
 
         [Fact]
@@ -176,6 +187,12 @@ namespace GhoulMod.Tests
             TestWorld.SpawnMonster(new Vector3(0, 0, 70));
             Press(body.inputBank, true);
             Assert.IsType<AltGrappleBounce>(TestWorld.State(body, "Body"));
+            TestWorld.OnRemotePeer(body, () =>
+            {
+                EntityStateMachine.FindByCustomName(body.gameObject, "Body").SetNextState(new AltGrappleBounce());
+                Host.Step();
+            });
+            Assert.False(float.IsNaN(body.GetComponent<CharacterMotor>().velocity.z));
 
             Host.ResetWorld();
             body = Ghoul(1);

@@ -180,6 +180,12 @@ namespace GhoulMod.Tests
         [Fact]
         public void CharacterSelectIconFollowsTheChosenSkinUntilTheScreenCloses()
         {
+            CharacterSelectController early = Host.OpenCharacterSelect(TestWorld.User);
+            early.GetComponent<MPEventSystem>().localUser = null;
+            Host.Step();
+            Object.Destroy(early.gameObject);
+            Assert.Empty(Host.Errors);
+
             CharacterSelectController screen = Host.OpenCharacterSelect(TestWorld.User);
             SurvivorIconController ghoulIcon = screen.GetComponentsInChildren<SurvivorIconController>().Single(i => i.survivorBodyIndex == Ghoul);
             SurvivorIconController Icon(SurvivorDef survivor)

@@ -3,6 +3,7 @@ using GhoulMod.Survivors.Ghoul.Components;
 using RoR2;
 using Stubs;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace GhoulMod.Tests
 {
@@ -41,6 +42,15 @@ namespace GhoulMod.Tests
             body.healthComponent.TakeDamage(new DamageInfo { damage = 130f });
             Host.StepSeconds(3f);
             return body.GetComponent<GhoulWeaponComponent>();
+        }
+
+        // Runs steps as a peer that is not the server and has no authority over body sees them.
+        public static void OnRemotePeer(CharacterBody body, System.Action steps)
+        {
+            NetworkIdentity identity = body.GetComponent<NetworkIdentity>();
+            NetworkServer.active = identity.hasAuthority = false;
+            try { steps(); }
+            finally { NetworkServer.active = identity.hasAuthority = true; }
         }
 
         public static EntityState State(CharacterBody body, string machine) => EntityStateMachine.FindByCustomName(body.gameObject, machine).state;

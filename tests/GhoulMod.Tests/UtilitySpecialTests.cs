@@ -89,6 +89,11 @@ namespace GhoulMod.Tests
             Host.StepSeconds(1f);
             Assert.Equal(300f - 4f * body.damage - absorbed, Health(near), 3);
             Assert.Equal(hurt + 0.15f * body.healthComponent.fullHealth, body.healthComponent.health, 3);
+
+            CharacterBody plain = TestWorld.ReadyGhoul();
+            plain.inputBank.skill3.PushState(true);
+            Host.StepSeconds(2.1f);
+            Assert.IsType<EnragedSpin>(TestWorld.State(plain, "Weapon"));
         }
 
         [Theory]
@@ -182,6 +187,13 @@ namespace GhoulMod.Tests
             Assert.True(body.HasBuff(GhoulBuffs.hungerBuff));
             Host.StepSeconds(2.5f);
             Assert.False(body.HasBuff(GhoulBuffs.hungerBuff));
+
+            TestWorld.OnRemotePeer(body, () =>
+            {
+                EntityStateMachine.FindByCustomName(body.gameObject, "Weapon").SetNextState(new Tantalize());
+                Host.StepSeconds(1f);
+            });
+            Assert.All(prey, p => Assert.Equal(100f - 2f * 1.8f * body.damage, Health(p), 3));
         }
 
         [Fact]
@@ -213,6 +225,13 @@ namespace GhoulMod.Tests
             Host.StepSeconds(2f);
             Assert.Equal(300f - 4f * 2.8f * body.damage, Health(near), 3);
             Assert.Equal(Mathf.Min(hurt + 4 * 0.2f * body.healthComponent.fullHealth, body.healthComponent.fullHealth), body.healthComponent.health, 3);
+
+            TestWorld.OnRemotePeer(body, () =>
+            {
+                EntityStateMachine.FindByCustomName(body.gameObject, "Weapon").SetNextState(new Binge());
+                Host.StepSeconds(2f);
+            });
+            Assert.Equal(300f - 4f * 2.8f * body.damage, Health(near), 3);
         }
 
         [Fact]

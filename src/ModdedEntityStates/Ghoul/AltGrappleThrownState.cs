@@ -70,9 +70,9 @@ namespace ModdedEntityStates.Ghoul
             if ((characterMotor && characterMotor.isGrounded) || slamNextFrame || isRigidBodyCollision())
             {
                 FireBlastAttack();
-                // The throw velocity is set again after the blast, so the character carries its
-                // throw momentum into the main state.
-                if (characterMotor) characterMotor.velocity = throwDir * throwVelocity;
+                // The character stops on landing, so it carries no throw momentum into the main
+                // state.
+                if (characterMotor) characterMotor.velocity = Vector3.zero;
                 outer.SetNextStateToMain();
             }
 

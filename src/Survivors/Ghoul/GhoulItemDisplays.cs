@@ -1651,7 +1651,7 @@ namespace GhoulMod.Survivors.Ghoul
                     ItemDisplays.CreateDisplayRule(
                         ItemDisplays.LoadDisplay("DisplayLightningArmRight"),
                         "Chest",
-                        new Vector3(2.0F, 2.0F, 2.0F),
+                        new Vector3(0F, 0F, 0F),
                         new Vector3(0F, 0F, 0F),
                         new Vector3(1F, 1F, 1F)
                     ),

@@ -26,7 +26,7 @@ namespace GhoulMod.Survivors.Ghoul
 
             new ExplicitPickupDropTable.PickupDefEntry
             {
-                pickupDef = GhoulItems.thirdEyeItemDef, 
+                pickupDef = GhoulItems.overlordItemDef,
                 pickupWeight = 2f
             },
         };

@@ -32,7 +32,7 @@ namespace GhoulMod.Survivors.Ghoul.Components
             {
                 userProfile = eventSystemLocator.eventSystem.localUser?.userProfile;
             }
-            loadout = userProfile.loadout;
+            loadout = userProfile?.loadout;
             // Icons whose body index differs from this one pass through the hook untouched.
             survivorIndex = BodyCatalog.FindBodyIndex("WelrerenGhoulBody");
         }
@@ -49,7 +49,7 @@ namespace GhoulMod.Survivors.Ghoul.Components
 
         private void SurvivorIconController_Update(On.RoR2.UI.SurvivorIconController.orig_Update orig, SurvivorIconController self)
         {
-            if (self && self.survivorIcon && self.survivorBodyIndex == survivorIndex)
+            if (self && self.survivorIcon && self.survivorBodyIndex == survivorIndex && loadout != null)
             {
                 // Skin index to icon: 0 gives base, 1, 2 and 3 share the tokyo icon, 4 gives
                 // carnage, and any other index falls back to base; for example skin 2 shows

@@ -12,8 +12,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
     {
         public override void OnEnter()
         {
+            float blockDuration = BlockStart.baseDuration;
             BlockStart.baseDuration = 4;
             base.OnEnter();
+            BlockStart.baseDuration = blockDuration;
         }
 
         public override EntityState NextSkill()

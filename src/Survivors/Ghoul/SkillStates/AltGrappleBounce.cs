@@ -22,8 +22,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void OnEnter()
         {
             base.OnEnter();
-            RecalculateSpeed();
             duration = baseDuration / moveSpeedStat;
+            RecalculateSpeed();
             bounceDirection = GetAimRay().direction;
             characterDirection.forward = bounceDirection;
             base.PlayAnimation("FullBody, Override", "GrappleBounce", "Secondary.playbackRate", duration * 0.35f, 0f);

@@ -43,6 +43,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void FixedUpdate()
         {
             base.FixedUpdate();
+            if (!base.isAuthority) return;
             overlapAttackHits.Clear();
             if (overlapAttack.Fire(overlapAttackHits))
             {

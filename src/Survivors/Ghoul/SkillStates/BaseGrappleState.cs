@@ -66,8 +66,6 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
                 this.RecalcDirections();
 
-                this.RecalculateSpeeds();
-
                 RecalDist();
 
                 GetModelAnimator().SetBool("isGrappling", true);
@@ -82,6 +80,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 }
 
                 this.clampedSpeed = 10.15f + x;
+
+                this.RecalculateSpeeds();
             }
         }
 

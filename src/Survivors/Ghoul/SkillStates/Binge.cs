@@ -52,7 +52,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void FixedUpdate()
         {
             base.FixedUpdate();
-            attack.Fire();
+            if (base.isAuthority) attack.Fire();
 
             if (base.fixedAge >= (this.cachedTime + this.delay) && this.attacksUsed < attackIndex)
             {

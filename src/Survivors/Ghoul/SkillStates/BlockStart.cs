@@ -43,14 +43,12 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             Util.PlaySound("Play_Ghoul_Tendril_Grow", this.gameObject);
 
 
+            if (NetworkServer.active)
+            {
+                base.characterBody.AddBuff(GhoulBuffs.blockBuff);
+            }
             if (base.characterBody.hasAuthority)
             {
-
-                if (NetworkServer.active)
-                {
-                    base.characterBody.AddBuff(GhoulBuffs.blockBuff);
-
-                }
                 // wep is only looked up on the authority. Elsewhere it stays null, and the null
                 // checks below skip the overlay and the damage reset.
                 wep = GetComponent<GhoulWeaponComponent>();;

@@ -71,6 +71,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 characterMotor.velocity = Vector3.zero;
                 outer.SetNextState(new DashAttack { targetBody = hit });
+                return;
             }
 
             if (fixedAge >= duration)

@@ -94,6 +94,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void FixedUpdate()
         {
             base.FixedUpdate();
+            if (!base.isAuthority) return;
             RecalculatePullSpeed();
             RecalculateTravelDirection();
             RecalDist();

@@ -32,7 +32,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
             if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
             {
-                indicatorInstance = UnityEngine.Object.Instantiate(indicatorPrefab, hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point), Quaternion.Euler(hitInfo2.normal));
+                indicatorInstance = UnityEngine.Object.Instantiate(indicatorPrefab, hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point), Quaternion.FromToRotation(Vector3.up, hitInfo2.normal));
 
                 UpdateIndicator();
                 UpdateTentacles();
@@ -142,7 +142,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide) && angle2 <= 120f)
             {
                 this.indicatorInstance.transform.position = hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point);
-                this.indicatorInstance.transform.rotation = Quaternion.Euler(hitInfo2.normal);
+                this.indicatorInstance.transform.rotation = Quaternion.FromToRotation(Vector3.up, hitInfo2.normal);
             }
         }
 

@@ -50,10 +50,12 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             if (wep.isEnraged) wep.drainSpeed = drainMulti;
             else wep.drainSpeed = 0.5f; 
 
+#if DEBUG
             if (Input.GetKey(KeyCode.G))
             {
                 wep.rageValue = wep.rageThreshold * 1.3f; //for debug purposes
             }
+#endif
 
         }
 
@@ -221,6 +223,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 {
                     wep.grapplable = true;
                 }
+                else wep.grapplable = false;
             }
             else wep.grapplable = false;
 

@@ -22,7 +22,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 base.characterBody.AddBuff(LegacyResourcesAPI.Load<BuffDef>("BuffDefs/HiddenInvincibility"));
             }
 
-            if (base.cameraTargetParams) base.cameraTargetParams.fovOverride = Mathf.Lerp(120f, 60f, base.fixedAge / base.duration+delay);
+            if (base.cameraTargetParams) base.cameraTargetParams.fovOverride = Mathf.Lerp(120f, 60f, base.fixedAge / (base.duration+delay));
 
             portalPrefab = Addressables.LoadAssetAsync<GameObject>("RoR2/Base/Imp/ImpDeathEffect.prefab").WaitForCompletion();
             

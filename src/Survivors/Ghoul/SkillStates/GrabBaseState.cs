@@ -63,6 +63,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
             PlayAnimation("FullBody, Underride", "RidingDismount");
             modelLocator.enabled = true;
+            gameObject.layer = LayerIndex.defaultLayer.intVal;
         }
 
         public override void FixedUpdate()
@@ -94,10 +95,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void OnSerialize(NetworkWriter writer)
         {
             base.OnSerialize(writer);
-            if (grabbedBody)
-            {
-                writer.Write(grabbedBody.gameObject);
-            }
+            writer.Write(grabbedBody ? grabbedBody.gameObject : null);
         }
 
         public override void OnDeserialize(NetworkReader reader)
@@ -124,7 +122,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
             if (g.GetComponentInChildren<HurtBoxGroup>())
             {
-                hbs = g.GetComponentInChildren<HurtBoxGroup>().hurtBoxes;
+                hbs = grabbedBody.hurtBoxGroup.hurtBoxes;
 
                 for (int i = 0; i < hbs.Length; i++)
                 {
@@ -137,7 +135,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                         continue;
                     }
 
-                    if (Vector3.Distance(box.transform.position, transform.position) > Vector3.Distance(hbs[i].transform.position, transform.position))
+                    if (Vector3.Distance(hbs[closestHB].transform.position, transform.position) > Vector3.Distance(box.transform.position, transform.position))
                     {
                         closestHB = i;
                     }

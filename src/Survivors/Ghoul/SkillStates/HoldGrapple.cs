@@ -51,10 +51,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
                 duration = baseDuration;
 
-                this.RecalculatePullSpeed();
                 this.RecalculateReelDirection();
                 this.RecalculateForwardDirection();
-                this.RecalculateForwardSpeed();
                 RecalDist();
 
                 //start anim
@@ -105,6 +103,9 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 {
                     speedCoefficient = 1f;
                 }
+
+                this.RecalculatePullSpeed();
+                this.RecalculateForwardSpeed();
 
 
             }

@@ -29,7 +29,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             }
 
             RaycastHit hitInfo2;
-            if (Util.CharacterSpherecast(base.gameObject, aimRay, 1.25f, out hitInfo2, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            if (base.isAuthority && Util.CharacterSpherecast(base.gameObject, aimRay, 1.25f, out hitInfo2, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 if (hitInfo2.transform.GetComponent<CharacterBody>() && !hitInfo2.transform.GetComponent<CharacterBody>().isBoss)
                 {

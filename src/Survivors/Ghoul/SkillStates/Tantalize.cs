@@ -25,7 +25,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             this.hitboxGroupName = "StabGroup";
 
-            this.damageType = DamageType.VoidDeath;
+            this.damageType = DamageType.BleedOnHit;
             this.damageCoefficient = 1.8f;
             this.procCoefficient = 1f;
             this.pushForce = 300f;
@@ -71,7 +71,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
             base.OnEnter();
 
-            if (attack.isCrit) attack.damageType = DamageType.BypassBlock;
+            if (attack.isCrit) attack.damageType |= DamageType.BypassBlock;
         }
 
         private List<HurtBox> attackHits = new List<HurtBox>();
@@ -84,7 +84,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 hasFired = true;
                 attack.ignoredHealthComponentList.Clear();
-                attack.Fire();
+                if (base.isAuthority) attack.Fire();
             }
 
         }

@@ -155,13 +155,13 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void OnSerialize(NetworkWriter writer)
         {
             base.OnSerialize(writer);
-            writer.Write(this.travelDir);
+            writer.Write(this.latchPos);
         }
 
         public override void OnDeserialize(NetworkReader reader)
         {
             base.OnDeserialize(reader);
-            this.travelDir = reader.ReadVector3();
+            this.latchPos = reader.ReadVector3();
         }
     }
 }

@@ -74,7 +74,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
 				hasSpawnedSpark = true;
 
-				terrainDust = UnityEngine.Object.Instantiate(GhoulAssets.tentacleTerrainImpact, hitInfo.point, Quaternion.Euler(hitInfo.normal.x, hitInfo.normal.y, hitInfo.normal.z));
+				terrainDust = UnityEngine.Object.Instantiate(GhoulAssets.tentacleTerrainImpact, hitInfo.point, Quaternion.FromToRotation(Vector3.up, hitInfo.normal));
 
 				Util.PlaySound("Play_Ghoul_Attack_Terrain", terrainDust);
             }

@@ -23,7 +23,7 @@ namespace GhoulSurvMod.Survivors.Ghoul.SkillStates
             {
                 attacker = base.gameObject,
                 inflictor = base.gameObject,
-                attackerFiltering = AttackerFiltering.AlwaysHitSelf,
+                attackerFiltering = AttackerFiltering.NeverHitSelf,
                 baseDamage = 5f,
                 damageType = new DamageTypeCombo(DamageType.Stun1s, (DamageTypeExtended)1024, DamageSource.Secondary),
                 damageColorIndex = DamageColorIndex.Heal,

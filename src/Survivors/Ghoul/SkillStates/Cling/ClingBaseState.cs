@@ -58,7 +58,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
             int closestHurtbox = -1;
             if (prefab.GetComponentInChildren<HurtBoxGroup>())
             {
-                hbgList = prefab.GetComponentInChildren<HurtBoxGroup>().hurtBoxes;
+                hbgList = riddenBody.hurtBoxGroup.hurtBoxes;
 
                 for (int i = 0; i < hbgList.Length; i++)
                 {
@@ -149,10 +149,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
         public override void OnSerialize(NetworkWriter writer)
         {
             base.OnSerialize(writer);
-            if ((bool)riddenBody)
-            {
-                writer.Write(riddenBody.gameObject);
-            }
+            writer.Write(riddenBody ? riddenBody.gameObject : null);
         }
 
         public override void OnDeserialize(NetworkReader reader)
