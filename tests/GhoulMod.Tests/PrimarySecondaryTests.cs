@@ -170,12 +170,8 @@ namespace GhoulMod.Tests
 
             health = body.healthComponent.health;
             body.transform.position = new Vector3(0, 0, 14);
-            TestWorld.OnRemotePeer(body, () =>
-            {
-                EntityStateMachine.FindByCustomName(body.gameObject, "Body").SetNextState(new AltGrappleFallState());
-                Host.Step(3);
-                Assert.IsType<AltGrappleFallState>(TestWorld.State(body, "Body"));
-            });
+            TestWorld.OnRemotePeer(body, "Body", new AltGrappleFallState(), 0.06f);
+            Assert.IsType<AltGrappleFallState>(TestWorld.State(body, "Body"));
             Assert.Equal(1000f - 2f * body.damage, left.healthComponent.health, 3);
             Assert.Equal(health, body.healthComponent.health);
         }
@@ -187,11 +183,7 @@ namespace GhoulMod.Tests
             TestWorld.SpawnMonster(new Vector3(0, 0, 70));
             Press(body.inputBank, true);
             Assert.IsType<AltGrappleBounce>(TestWorld.State(body, "Body"));
-            TestWorld.OnRemotePeer(body, () =>
-            {
-                EntityStateMachine.FindByCustomName(body.gameObject, "Body").SetNextState(new AltGrappleBounce());
-                Host.Step();
-            });
+            TestWorld.OnRemotePeer(body, "Body", new AltGrappleBounce(), 0.02f);
             Assert.False(float.IsNaN(body.GetComponent<CharacterMotor>().velocity.z));
 
             Host.ResetWorld();

@@ -44,12 +44,16 @@ namespace GhoulMod.Tests
             return body.GetComponent<GhoulWeaponComponent>();
         }
 
-        // Runs steps as a peer that is not the server and has no authority over body sees them.
-        public static void OnRemotePeer(CharacterBody body, System.Action steps)
+        // Puts body's machine into state and runs it for the given seconds as a peer sees it that is not the server and has no authority over body.
+        public static void OnRemotePeer(CharacterBody body, string machine, EntityState state, float seconds)
         {
             NetworkIdentity identity = body.GetComponent<NetworkIdentity>();
             NetworkServer.active = identity.hasAuthority = false;
-            try { steps(); }
+            try
+            {
+                EntityStateMachine.FindByCustomName(body.gameObject, machine).SetNextState(state);
+                Host.StepSeconds(seconds);
+            }
             finally { NetworkServer.active = identity.hasAuthority = true; }
         }
 

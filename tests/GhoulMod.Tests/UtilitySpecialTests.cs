@@ -188,11 +188,7 @@ namespace GhoulMod.Tests
             Host.StepSeconds(2.5f);
             Assert.False(body.HasBuff(GhoulBuffs.hungerBuff));
 
-            TestWorld.OnRemotePeer(body, () =>
-            {
-                EntityStateMachine.FindByCustomName(body.gameObject, "Weapon").SetNextState(new Tantalize());
-                Host.StepSeconds(1f);
-            });
+            TestWorld.OnRemotePeer(body, "Weapon", new Tantalize(), 1f);
             Assert.All(prey, p => Assert.Equal(100f - 2f * 1.8f * body.damage, Health(p), 3));
         }
 
@@ -226,11 +222,7 @@ namespace GhoulMod.Tests
             Assert.Equal(300f - 4f * 2.8f * body.damage, Health(near), 3);
             Assert.Equal(Mathf.Min(hurt + 4 * 0.2f * body.healthComponent.fullHealth, body.healthComponent.fullHealth), body.healthComponent.health, 3);
 
-            TestWorld.OnRemotePeer(body, () =>
-            {
-                EntityStateMachine.FindByCustomName(body.gameObject, "Weapon").SetNextState(new Binge());
-                Host.StepSeconds(2f);
-            });
+            TestWorld.OnRemotePeer(body, "Weapon", new Binge(), 2f);
             Assert.Equal(300f - 4f * 2.8f * body.damage, Health(near), 3);
         }
 
