@@ -38,28 +38,6 @@ namespace EntityStates.Commando.CommandoWeapon
     }
 }
 
-// The plug-in only imports these namespaces.
-namespace EntityStates.Merc
-{
-    public class MercState : BaseState
-    {
-    }
-}
-
-namespace EntityStates.GhoulMonster
-{
-    public class GhoulMonsterState : BaseState
-    {
-    }
-}
-
-namespace EntityStates.Brother.Weapon
-{
-    public class BrotherWeaponState : BaseState
-    {
-    }
-}
-
 namespace EntityStates.Missions.BrotherEncounter
 {
     // OnEnter runs through its On.* hook chain.

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine: Input (keys pressed by the host), Debug, ILogger, attributes, Diagnostics.
+// Stand-in for UnityEngine: Input (keys pressed by the host), Debug, ILogger, attributes.
 using System;
 using System.Collections.Generic;
 
@@ -46,13 +46,5 @@ namespace UnityEngine
     public sealed class TooltipAttribute : Attribute
     {
         public TooltipAttribute(string tooltip) { }
-    }
-}
-
-namespace UnityEngine.Diagnostics
-{
-    // Declared so the namespace the plug-in imports exists.
-    internal static class Utils
-    {
     }
 }

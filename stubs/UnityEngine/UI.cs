@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine UI: RectTransform, UnityEngine.UI graphics and controls, UnityEngine.Events.
+// Stand-in for UnityEngine UI: RectTransform, UnityEngine.UI graphics and controls.
 namespace UnityEngine
 {
     public class RectTransform : Transform
@@ -27,14 +27,4 @@ namespace UnityEngine.UI
     {
         public float maxValue = 1f, value;
     }
-
-    // Declared for the plug-in's static import.
-    public class GridLayoutGroup : MonoBehaviour
-    {
-    }
-}
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
 }

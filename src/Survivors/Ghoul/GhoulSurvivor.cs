@@ -12,10 +12,8 @@ using UnityEngine;
 using GhoulMod.Modules;
 using UnityEngine.Networking;
 using RoR2.UI;
-using RoR2.Items;
 using Random = UnityEngine.Random;
 using GhoulMod.Survivors.Ghoul.Items;
-using RoR2.ExpansionManagement;
 
 namespace GhoulMod.Survivors.Ghoul
 {

@@ -1,4 +1,3 @@
-using Rewired.ComponentControls.Effects;
 using RoR2;
 using RoR2.Achievements;
 using System.Linq;

@@ -3,7 +3,6 @@ using R2API;
 using RoR2;
 using RoR2.Skills;
 using EntityStates;
-using RoR2.ExpansionManagement;
 using R2API.Networking.Interfaces;
 using static GhoulMod.Survivors.Ghoul.GhoulSurvivor;
 using UnityEngine.AddressableAssets;

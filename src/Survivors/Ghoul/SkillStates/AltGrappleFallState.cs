@@ -1,4 +1,3 @@
-using EntityStates.Brother.Weapon;
 using static GhoulMod.Modules.Helpers;
 using ModdedEntityStates.Ghoul;
 using R2API.Networking;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
 using ModdedEntityStates.Ghoul;
-using EntityStates.GhoulMonster;
 using static GhoulMod.Modules.Helpers;
 using R2API.Networking;
 using R2API.Networking.Interfaces;

@@ -1,7 +1,6 @@
 using EntityStates;
 using EntityStates.Commando;
 using RoR2;
-using RoR2.Orbs;
 using UnityEngine;
 using UnityEngine.Networking;
 

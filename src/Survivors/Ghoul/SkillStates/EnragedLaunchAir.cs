@@ -2,7 +2,6 @@ using System;
 using EntityStates;
 using RoR2;
 using UnityEngine;
-using EntityStates.Merc;
 
 namespace GhoulMod.Survivors.Ghoul.SkillStates
 {

@@ -1,7 +1,6 @@
 using EntityStates;
 using GhoulMod.Survivors.Ghoul.Components;
 using RoR2;
-using RoR2.Orbs;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;

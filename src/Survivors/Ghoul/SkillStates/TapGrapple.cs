@@ -1,6 +1,5 @@
 using EntityStates;
 using RoR2;
-using RoR2.Orbs;
 using System;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -2,7 +2,6 @@ using GhoulMod.Modules.BaseStates;
 using static GhoulMod.Modules.Helpers;
 using R2API.Networking.Interfaces;
 using RoR2;
-using RoR2.Networking;
 using UnityEngine;
 using UnityEngine.Networking;
 
