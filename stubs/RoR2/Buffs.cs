@@ -18,12 +18,4 @@ namespace RoR2
             public static readonly BuffDef ExtraLifeBuff = GameContent.Def<BuffDef>("ExtraLifeBuff");
         }
     }
-
-    public static partial class DLC3Content
-    {
-        public static partial class Buffs
-        {
-            public static readonly BuffDef JumpDamageStrikeCharge = GameContent.Def<BuffDef>("JumpDamageStrikeCharge");
-        }
-    }
 }

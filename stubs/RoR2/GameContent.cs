@@ -1,4 +1,4 @@
-// Stand-in for the game's own content that the plug-in names statically (RoR2Content, DLC1Content, DLC2Content, DLC3Content): blank defs, registered first.
+// Stand-in for the game's own content that the plug-in names statically (RoR2Content, DLC1Content, DLC2Content): blank defs, registered first.
 using System.Linq;
 using RoR2.ContentManagement;
 using UnityEngine;
@@ -22,14 +22,6 @@ namespace RoR2
         }
     }
 
-    public static partial class DLC3Content
-    {
-        public static partial class Items
-        {
-            public static readonly ItemDef JumpDamageStrike = GameContent.Def<ItemDef>("JumpDamageStrike");
-        }
-    }
-
     public static partial class DLC2Content
     {
         public static partial class Equipment
@@ -50,7 +42,7 @@ namespace RoR2
         internal static ContentPack Pack()
         {
             var pack = new ContentPack { identifier = "RoR2" };
-            pack.itemDefs.Add(Fields<ItemDef>(typeof(RoR2Content.Items), typeof(DLC1Content.Items), typeof(DLC3Content.Items)));
+            pack.itemDefs.Add(Fields<ItemDef>(typeof(RoR2Content.Items), typeof(DLC1Content.Items)));
             pack.equipmentDefs.Add(Fields<EquipmentDef>(typeof(DLC2Content.Equipment)));
             return pack;
         }

@@ -24,14 +24,14 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public static float evolveDamageThreshold = 50f;
         public string preyBodyToken;
 
-        private EntityStateMachine entityStateMachine;
-        private EntityStateMachine entityStateMachine2;
+        private EntityStateMachine bodyStateMachine;
+        private EntityStateMachine weaponStateMachine;
 
         public override void OnEnter()
         {
             base.OnEnter();
-            entityStateMachine = EntityStateMachine.FindByCustomName(gameObject, "Body");
-            entityStateMachine2 = EntityStateMachine.FindByCustomName(gameObject, "Weapon");
+            bodyStateMachine = EntityStateMachine.FindByCustomName(gameObject, "Body");
+            weaponStateMachine = EntityStateMachine.FindByCustomName(gameObject, "Weapon");
             wep = base.GetComponent<GhoulWeaponComponent>();
         }
 
@@ -66,7 +66,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             if(skillLocator.FindSkillByFamilyName("WelrerenGhoulBodyMiscFamily").baseSkill.skillName == "GhoulMisc") wep.rageThreshold = base.healthComponent.fullHealth * enrageHealthCoefficient;
             if (skillLocator.FindSkillByFamilyName("WelrerenGhoulBodyMiscFamily").baseSkill.skillName == "GhoulAltMisc") wep.rageThreshold = (1 + damageStat) * evolveDamageThreshold;
 
-            if (wep.rageValue >= wep.rageThreshold && !wep.isEnraged && entityStateMachine2.state.GetType() == typeof(EntityStates.Idle) && skillLocator.FindSkillByFamilyName("WelrerenGhoulBodyMiscFamily").baseSkill.skillName == "GhoulMisc")
+            if (wep.rageValue >= wep.rageThreshold && !wep.isEnraged && weaponStateMachine.state.GetType() == typeof(EntityStates.Idle) && skillLocator.FindSkillByFamilyName("WelrerenGhoulBodyMiscFamily").baseSkill.skillName == "GhoulMisc")
             {
                 outer.SetInterruptState(new EnrageTransitionIn(), InterruptPriority.PrioritySkill);
             }
@@ -109,41 +109,34 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 return;
             }
-            bool alpha1 = false;
+            bool isBonusJump = false;
             bool doBoost = false;
-            bool flag = characterMotor.jumpCount < characterBody.maxJumpCount;
-            bool flag2 = sfxLocator != null;
-            if ((bool)base.characterBody && (bool)base.characterBody.inventory)
-            {
-                if (base.characterBody.inventory.GetItemCountEffective(DLC3Content.Items.JumpDamageStrike) > 0)
-                {
-                    int buffCount = base.characterBody.GetBuffCount(DLC3Content.Buffs.JumpDamageStrikeCharge);
-                }
-            }
-            if (jumpInputReceived && characterBody && flag)
+            bool hasJumpsLeft = characterMotor.jumpCount < characterBody.maxJumpCount;
+            bool hasSfxLocator = sfxLocator != null;
+            if (jumpInputReceived && characterBody && hasJumpsLeft)
             {
                 int itemCountEffective = characterBody.inventory.GetItemCountEffective(RoR2Content.Items.JumpBoost);
-                float num = 1f;
-                float num2 = 1f;
+                float horizontalBonus = 1f;
+                float verticalBonus = 1f;
                 if (characterMotor.jumpCount >= characterBody.baseJumpCount)
                 {
-                    alpha1 = true;
-                    num = 1.5f;
-                    num2 = 1.5f;
+                    isBonusJump = true;
+                    horizontalBonus = 1.5f;
+                    verticalBonus = 1.5f;
                 }
-                else if ((float)itemCountEffective > 0f && characterBody.isSprinting)
+                else if (itemCountEffective > 0 && characterBody.isSprinting)
                 {
-                    float num3 = characterBody.acceleration * characterMotor.airControl;
-                    if (characterBody.moveSpeed > 0f && num3 > 0f)
+                    float airAcceleration = characterBody.acceleration * characterMotor.airControl;
+                    if (characterBody.moveSpeed > 0f && airAcceleration > 0f)
                     {
                         doBoost = true;
-                        float num4 = Mathf.Sqrt(10f * (float)itemCountEffective / num3);
-                        float num5 = characterBody.moveSpeed / num3;
-                        num = (num4 + num5) / num5;
+                        float boostTime = Mathf.Sqrt(10f * itemCountEffective / airAcceleration);
+                        float accelerationTime = characterBody.moveSpeed / airAcceleration;
+                        horizontalBonus = (boostTime + accelerationTime) / accelerationTime;
                     }
                 }
-                ApplyJumpVelocity(characterMotor, characterBody, num, num2);
-                if (flag2 && !string.IsNullOrEmpty(sfxLocator.jumpSound))
+                ApplyJumpVelocity(characterMotor, characterBody, horizontalBonus, verticalBonus);
+                if (hasSfxLocator && !string.IsNullOrEmpty(sfxLocator.jumpSound))
                 {
                     Util.PlaySound(sfxLocator.jumpSound, base.gameObject);
                 }
@@ -151,37 +144,37 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 {
                     if(!wep.isEnraged)
                     {
-                        int num6 = modelAnimator.GetLayerIndex("Body");
-                        if (num6 >= 0)
+                        int layerIndex = modelAnimator.GetLayerIndex("Body");
+                        if (layerIndex >= 0)
                         {
                             if (characterMotor.jumpCount == 0 || characterBody.baseJumpCount == 1)
                             {
-                                modelAnimator.CrossFadeInFixedTime("Jump", smoothingParameters.intoJumpTransitionTime, num6);
+                                modelAnimator.CrossFadeInFixedTime("Jump", smoothingParameters.intoJumpTransitionTime, layerIndex);
                             }
                             else
                             {
-                                modelAnimator.CrossFadeInFixedTime("BonusJump", smoothingParameters.intoJumpTransitionTime, num6);
+                                modelAnimator.CrossFadeInFixedTime("BonusJump", smoothingParameters.intoJumpTransitionTime, layerIndex);
                             }
                         }
                     }
                     else
                     {
-                        int num6 = modelAnimator.GetLayerIndex("Body, Enraged");
-                        if (num6 >= 0)
+                        int layerIndex = modelAnimator.GetLayerIndex("Body, Enraged");
+                        if (layerIndex >= 0)
                         {
                             if (characterMotor.jumpCount == 0 || characterBody.baseJumpCount == 1)
                             {
-                                modelAnimator.CrossFadeInFixedTime("Jump", smoothingParameters.intoJumpTransitionTime, num6);
+                                modelAnimator.CrossFadeInFixedTime("Jump", smoothingParameters.intoJumpTransitionTime, layerIndex);
                             }
                             else
                             {
-                                modelAnimator.CrossFadeInFixedTime("BonusJump", smoothingParameters.intoJumpTransitionTime, num6);
+                                modelAnimator.CrossFadeInFixedTime("BonusJump", smoothingParameters.intoJumpTransitionTime, layerIndex);
                             }
                         }
                     }
 
                 }
-                if (alpha1)
+                if (isBonusJump)
                 {
                     EffectManager.SpawnEffect(LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/FeatherEffect"), new EffectData
                     {
@@ -209,15 +202,15 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             }
         }
 
-        Ray mond;
+        Ray aimRay;
         public void DefaultGrappleIndicator()
         {
-            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
-            if (Util.CharacterRaycast(base.gameObject, mond, out var hitInfo, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
+            aimRay = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            if (Util.CharacterRaycast(base.gameObject, aimRay, out var hitInfo, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
             {
                 wep.grapplable = true;
             }
-            else if (Util.CharacterRaycast(base.gameObject, mond, out var hitInfo3, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            else if (Util.CharacterRaycast(base.gameObject, aimRay, out var hitInfo3, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 if (hitInfo3.transform.GetComponent<CharacterBody>() && !hitInfo3.transform.GetComponent<CharacterBody>().isBoss)
                 {
@@ -227,14 +220,14 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             }
             else wep.grapplable = false;
 
-            if (wep.isEnraged && Util.CharacterSpherecast(base.gameObject, mond, 7f, out var hitInfo2, 15f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            if (wep.isEnraged && Util.CharacterSpherecast(base.gameObject, aimRay, 7f, out var hitInfo2, 15f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 if (hitInfo2.transform.GetComponent<CharacterBody>())
                 {
                     wep.enemyDetected = true;
                 }
             }
-            else if (Util.CharacterSpherecast(base.gameObject, mond, 4f, out var hitInfo4, 25f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            else if (Util.CharacterSpherecast(base.gameObject, aimRay, 4f, out var hitInfo4, 25f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 if (hitInfo4.transform.GetComponent<CharacterBody>())
                 {
@@ -246,14 +239,14 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         public void AltGrappleIndicator()
         {
-            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
-            if (Util.CharacterRaycast(base.gameObject, mond, out var hitInfo3, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            aimRay = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            if (Util.CharacterRaycast(base.gameObject, aimRay, out var hitInfo3, range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 wep.grapplable = true;
             }
             else wep.grapplable = false;
 
-            if (Util.CharacterSpherecast(base.gameObject, mond, 4f, out var hitInfo4, 25f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
+            if (Util.CharacterSpherecast(base.gameObject, aimRay, 4f, out var hitInfo4, 25f, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Collide))
             {
                 if (hitInfo4.transform.GetComponent<CharacterBody>())
                 {
