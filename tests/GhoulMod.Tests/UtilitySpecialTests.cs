@@ -69,7 +69,7 @@ namespace GhoulMod.Tests
             Assert.IsType<BlockStart>(TestWorld.State(body, "Weapon"));
             Host.StepSeconds(0.2f);
             float held = Assert.IsType<EnragedSpin>(TestWorld.State(body, "Weapon")).initialSpeed;
-            Assert.Equal(BlockStart.masSpeed * body.baseMoveSpeed, held, 1);
+            Assert.Equal(BlockStart.maxSpeed * body.baseMoveSpeed, held, 1);
             Assert.InRange(tapped, 0.1f, held / 4f);
         }
 

@@ -48,9 +48,9 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 wep = GetComponent<GhoulWeaponComponent>();
 
-                if (Util.CharacterSpherecast(base.gameObject, base.GetAimRay(), checkRadius, out var hitInfo2, 58f, LayerIndex.enemyBody.mask, QueryTriggerInteraction.Collide))
+                if (Util.CharacterSpherecast(base.gameObject, base.GetAimRay(), checkRadius, out var hitInfo, GhoulStaticValues.grappleRange, LayerIndex.enemyBody.mask, QueryTriggerInteraction.Collide))
                 {
-                    this.latchPos = hitInfo2.point;
+                    this.latchPos = hitInfo.point;
                     this.GetModelAnimator().SetBool("RotateTendrils", true);
                     this.GetModelAnimator().SetBool("isGrappling", true);
                     this.PlayAnimation("Fullbody, Override", "Grappling");

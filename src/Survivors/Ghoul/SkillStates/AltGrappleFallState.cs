@@ -49,8 +49,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 if(overlapAttackHits.Count > 0)
                 {
                     outer.SetNextState(new AltGrappleBounce());
-                    NetworkIdentity i = GetComponent<NetworkIdentity>();
-                    if (i) new SyncHeal(i.netId, 10 * overlapAttackHits.Count).Send(NetworkDestination.Server);
+                    NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+                    if (networkIdentity) new SyncHeal(networkIdentity.netId, 10 * overlapAttackHits.Count).Send(NetworkDestination.Server);
                 }
                 
             } else if (characterMotor.isGrounded)

@@ -96,7 +96,6 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 Util.PlaySound("Play_Ghoul_Attack_Impact_Heavy", base.gameObject);
                 if (base.isAuthority)
                 {
-                    Ray aimray = new Ray(base.transform.position, targetBody.transform.position - base.transform.position);
                     EntityStateMachine bodyStateMachine = EntityStateMachine.FindByCustomName(targetBody.gameObject, "Body");
 					if (!bodyStateMachine)
 						Log.Warning("No StateMachiine of that name was found");
@@ -106,8 +105,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 						throwDir = base.GetAimRay().direction
 					});
 
-					NetworkIdentity i = GetComponent<NetworkIdentity>();
-					if (i) new SyncHeal(i.netId, 7).Send(NetworkDestination.Server);
+					NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+					if (networkIdentity) new SyncHeal(networkIdentity.netId, 7).Send(NetworkDestination.Server);
 				}
             }
         }

@@ -71,14 +71,14 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 PlayAnimation("Fullbody, Override", "Grappling");
                 PlayAnimation("TentaclesDown, Override", "GrapplingTentacles");
 
-                float x = this.moveSpeedStat / 5f;
+                float factor = this.moveSpeedStat / 5f;
 
                 if (this.moveSpeedStat <= 10.2f)
                 {
-                    x = 0f;
+                    factor = 0f;
                 }
 
-                this.clampedSpeed = 10.15f + x;
+                this.clampedSpeed = 10.15f + factor;
 
                 this.RecalculateSpeeds();
             }
@@ -146,18 +146,18 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         public void CanGrappleCheck()
         {
-            Ray vector = new Ray(base.characterBody.corePosition, this.GetAimRay().direction);
+            Ray aimRay = new Ray(base.characterBody.corePosition, this.GetAimRay().direction);
 
-            if (Util.CharacterSpherecast(base.gameObject, vector, 0.35f, out RaycastHit rayCastResult, BaseGrappleState.range, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
+            if (Util.CharacterSpherecast(base.gameObject, aimRay, 0.35f, out RaycastHit rayCastResult, BaseGrappleState.range, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
             {
                 this.latchPos = rayCastResult.collider.ClosestPointOnBounds(rayCastResult.point);
             }
 
-            if (Util.CharacterSpherecast(base.gameObject, vector, 1.25f, out RaycastHit x, BaseGrappleState.range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Ignore))
+            if (Util.CharacterSpherecast(base.gameObject, aimRay, 1.25f, out RaycastHit bodyHit, BaseGrappleState.range, LayerIndex.CommonMasks.characterBodies, QueryTriggerInteraction.Ignore))
             {
-                if (x.transform.GetComponent<CharacterBody>() && x.transform.GetComponent<CharacterBody>().isChampion == false)
+                if (bodyHit.transform.GetComponent<CharacterBody>() && bodyHit.transform.GetComponent<CharacterBody>().isChampion == false)
                 {
-                    latchTarget = x.collider.gameObject;
+                    latchTarget = bodyHit.collider.gameObject;
                     latchPos = latchTarget.transform.position;
                 }
             }

@@ -89,8 +89,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             base.OnHitEnemyAuthority();
 
-            NetworkIdentity i = GetComponent<NetworkIdentity>();
-            if (i) new SyncHeal(i.netId, 20).Send(NetworkDestination.Server);
+            NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+            if (networkIdentity) new SyncHeal(networkIdentity.netId, 20).Send(NetworkDestination.Server);
         }
 
         public override void OnExit()

@@ -68,7 +68,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         protected override void PlayAttackAnimation()
         {
-            base.PlayCrossfade("TentaclesUp, Override", "Block_Attack", this.playbackRateParam, this.duration * 0.46f, 0.1f * this.duration); ;
+            base.PlayCrossfade("TentaclesUp, Override", "Block_Attack", this.playbackRateParam, this.duration * 0.46f, 0.1f * this.duration);
             base.PlayCrossfade("TentaclesDown, Override", "Block_Attack", this.playbackRateParam, this.duration * 0.46f, 0.1f * this.duration);
         }
 
@@ -81,8 +81,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             base.OnHitEnemyAuthority();
 
-            NetworkIdentity i = GetComponent<NetworkIdentity>();
-            if (i) new SyncHeal(i.netId, 15).Send(NetworkDestination.Server);
+            NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+            if (networkIdentity) new SyncHeal(networkIdentity.netId, 15).Send(NetworkDestination.Server);
         }
 
         public override void OnExit()

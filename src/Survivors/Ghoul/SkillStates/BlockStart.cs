@@ -27,7 +27,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         /// This is the multiple of moveSpeedStat that speed reaches when the block is held for the
         /// full maxDuration.
         /// </summary>
-        public static float masSpeed = 3.5f;
+        public static float maxSpeed = 3.5f;
 
         private float maxDuration;
         private float speed;
@@ -51,7 +51,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 // wep is only looked up on the authority. Elsewhere it stays null, and the null
                 // checks below skip the overlay and the damage reset.
-                wep = GetComponent<GhoulWeaponComponent>();;
+                wep = GetComponent<GhoulWeaponComponent>();
             }
             RecalculateSpeed();
 
@@ -81,9 +81,6 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 {
                     outer.SetNextState(NextSkill());
                 }
-                else
-                {
-                }
 
             }
         }
@@ -107,7 +104,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             // Mathf.Lerp clamps its fraction to 0..1. With moveSpeedStat 7, maxDuration 2 and
             // fixedAge 1, speed is 7 * 1.75 = 12.25.
-            speed = this.moveSpeedStat * Mathf.Lerp(0f, masSpeed, base.fixedAge / maxDuration);
+            speed = this.moveSpeedStat * Mathf.Lerp(0f, maxSpeed, base.fixedAge / maxDuration);
         }
         protected virtual bool ShouldKeepChargingAuthority()
         {

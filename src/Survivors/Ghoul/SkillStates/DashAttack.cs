@@ -96,13 +96,12 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 				{
 					Ray aimRay = new Ray(transform.position, targetBody.transform.position - transform.position);
 
-					var healthComp = targetBody.healthComponent;
 					if(!targetBody.gameObject.GetComponent<GhoulEruptOnDeath>())
                     {
 						targetBody.gameObject.AddComponent<GhoulEruptOnDeath>();
                     }
 
-					DamageTypeCombo tombo = new DamageTypeCombo(DamageType.BlightOnHit | DamageType.ResetCooldownsOnKill, DamageTypeExtended.Generic, DamageSource.Special);
+					DamageTypeCombo damageTypeCombo = new DamageTypeCombo(DamageType.BlightOnHit | DamageType.ResetCooldownsOnKill, DamageTypeExtended.Generic, DamageSource.Special);
 					attack = new BulletAttack
 					{
 						bulletCount = 1,
@@ -110,7 +109,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 						origin = aimRay.origin,
 						damage = damageCoefficient * damageStat,
 						damageColorIndex = DamageColorIndex.Default,
-						damageType = tombo,
+						damageType = damageTypeCombo,
 						falloffModel = BulletAttack.FalloffModel.None,
 						maxDistance = range,
 						force = force,

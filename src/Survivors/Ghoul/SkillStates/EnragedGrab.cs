@@ -33,7 +33,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             bullseyeSearch = new BullseyeSearch();
             HitBoxGroup hitBoxGroup = null;
             Transform modelTransform = GetModelTransform();
-            if ((bool)modelTransform)
+            if (modelTransform)
             {
                 // If there is no ClingGroup, hitBoxGroup stays null and is passed on as null.
                 hitBoxGroup = System.Array.Find(modelTransform.GetComponents<HitBoxGroup>(), (HitBoxGroup hitboxGroup) => hitboxGroup.groupName == "ClingGroup");
@@ -70,8 +70,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             {
                 if (overlapAttackHits.Count > 0)
                 {
-                    NetworkIdentity ni = GetComponent<NetworkIdentity>();
-                    if (ni) new SyncHeal(ni.netId, 6).Send(R2API.Networking.NetworkDestination.Server);
+                    NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+                    if (networkIdentity) new SyncHeal(networkIdentity.netId, 6).Send(R2API.Networking.NetworkDestination.Server);
                     // Only the first hurt box counts. The null-conditional returns null when that
                     // hurt box has no health component.
                     return overlapAttackHits[0].healthComponent?.body;

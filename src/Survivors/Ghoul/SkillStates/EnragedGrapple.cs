@@ -52,7 +52,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 PlayAnimation("TentaclesUp, Override", "Feral_Binge_Reworked");
                 RecalculatePullSpeed();
                 RecalculateTravelDirection();
-                TrnasitionDistance();
+                TransitionDistance();
 
                 HitBoxGroup hitBoxGroup = null;
                 Transform modelTransform = GetModelTransform();
@@ -132,7 +132,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             // 42 on entry, 63 at 0.5 s and 84 from 1 s on.
             pullSpeed = this.moveSpeedStat * Mathf.Lerp(initialPullSpeed, finalPullSpeed, fixedAge); 
         }
-        private void TrnasitionDistance()
+        private void TransitionDistance()
         {
 
         }

@@ -18,18 +18,18 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         private float angle;
         private float clampedAngle;
         private bool slamNextFrame;
-        private bool hasStaredPull;
+        private bool hasStartedPull;
         private float pullSpeed;
 
-        Ray mond;
-        float angle2;
+        Ray aimRay;
+        float angleFromDown;
 
         public override void OnEnter()
         {
-            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
-            angle2 = Vector3.Angle(Vector3.down, mond.direction);
+            aimRay = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            angleFromDown = Vector3.Angle(Vector3.down, aimRay.direction);
 
-            if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
+            if (Util.CharacterSpherecast(base.gameObject, aimRay, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide))
             {
                 indicatorInstance = UnityEngine.Object.Instantiate(indicatorPrefab, hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point), Quaternion.FromToRotation(Vector3.up, hitInfo2.normal));
 
@@ -53,7 +53,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             base.Update();
 
-            if (!base.characterMotor.isGrounded && !hasStaredPull && indicatorInstance)
+            if (!base.characterMotor.isGrounded && !hasStartedPull && indicatorInstance)
             {
                 UpdateIndicator();
             }
@@ -73,10 +73,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
                     if (base.fixedAge >= this.maxDuration || !KeyIsDown())
                     {
-                        hasStaredPull = true;
+                        hasStartedPull = true;
                     }
 
-                    if (hasStaredPull)
+                    if (hasStartedPull)
                     {
                         base.characterMotor.velocity = (indicatorInstance.transform.position - base.characterBody.corePosition).normalized * pullSpeed;
                     } else
@@ -122,7 +122,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         public override void HandleMovements()
         {
-            if (!hasStaredPull)
+            if (!hasStartedPull)
             {
                 base.HandleMovements();
             }
@@ -135,10 +135,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         public void UpdateIndicator()
         {
-            mond = new Ray(base.characterBody.corePosition, GetAimRay().direction);
-            angle2 = Vector3.Angle(Vector3.down, mond.direction);
+            aimRay = new Ray(base.characterBody.corePosition, GetAimRay().direction);
+            angleFromDown = Vector3.Angle(Vector3.down, aimRay.direction);
 
-            if (Util.CharacterSpherecast(base.gameObject, mond, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide) && angle2 <= 120f)
+            if (Util.CharacterSpherecast(base.gameObject, aimRay, 0.35f, out var hitInfo2, range, LayerIndex.world.mask, QueryTriggerInteraction.Collide) && angleFromDown <= 120f)
             {
                 this.indicatorInstance.transform.position = hitInfo2.collider.ClosestPointOnBounds(hitInfo2.point);
                 this.indicatorInstance.transform.rotation = Quaternion.FromToRotation(Vector3.up, hitInfo2.normal);

@@ -21,7 +21,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 {
     public class EnragedSpin : BaseMeleeAttack
     {
-        public GhoulWeaponComponent swep;
+        public GhoulWeaponComponent wep;
         public float initialSpeed = 8f;
         public float finalSpeed = 3f;
         /// <summary>
@@ -36,7 +36,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         public override void OnEnter()
         {
-            swep = GetComponent<GhoulWeaponComponent>();
+            wep = GetComponent<GhoulWeaponComponent>();
             hitboxGroupName = "SpinGroup";
 
             // These attack settings are all assigned before base.OnEnter is called, so they are
@@ -70,7 +70,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             base.OnEnter();
 
             CreateBlinkEffect(Util.GetCorePosition(base.gameObject));
-            swep.ImpOverlay(this.duration);
+            wep.ImpOverlay(this.duration);
         }
 
         public override void FixedUpdate()
@@ -102,10 +102,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             base.OnHitEnemyAuthority();
             hitEnemy = true;
-            NetworkIdentity ni = base.GetComponent<NetworkIdentity>();
+            NetworkIdentity networkIdentity = base.GetComponent<NetworkIdentity>();
             // Only the server applies the heal. It gets a SyncHeal message with this body's
             // network id and the amount 10.
-            if (ni) new SyncHeal(ni.netId, 10).Send(R2API.Networking.NetworkDestination.Server);
+            if (networkIdentity) new SyncHeal(networkIdentity.netId, 10).Send(R2API.Networking.NetworkDestination.Server);
 
         }
         private void CreateBlinkEffect(Vector3 origin)
@@ -120,7 +120,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             // hitEnemy is only set in OnHitEnemyAuthority, so a spin with no recorded hit while
             // enraged moves on to the transition-out state.
-            if (!hitEnemy && swep.isEnraged) outer.SetNextState(new EnrageTransitionOut());
+            if (!hitEnemy && wep.isEnraged) outer.SetNextState(new EnrageTransitionOut());
             base.OnExit();
         }
     }

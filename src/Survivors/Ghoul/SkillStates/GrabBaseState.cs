@@ -101,10 +101,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public override void OnDeserialize(NetworkReader reader)
         {
             base.OnDeserialize(reader);
-            var num = reader.ReadGameObject();
-            if (num)
+            var grabbedObject = reader.ReadGameObject();
+            if (grabbedObject)
             {
-                grabbedBody = num.GetComponent<CharacterBody>();
+                grabbedBody = grabbedObject.GetComponent<CharacterBody>();
             }
         }
 
@@ -112,15 +112,15 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             if (grabbedBody.hurtBoxGroup == null) return null;
 
-            string s = grabbedBody.hurtBoxGroup.mainHurtBox.healthComponent.gameObject.name;
+            string bodyName = grabbedBody.hurtBoxGroup.mainHurtBox.healthComponent.gameObject.name;
 
-            GameObject g = BodyCatalog.FindBodyPrefab(s);
-            if (!g) return null;
+            GameObject prefab = BodyCatalog.FindBodyPrefab(bodyName);
+            if (!prefab) return null;
 
             HurtBox[] hbs = null;
             int closestHB = -1;
 
-            if (g.GetComponentInChildren<HurtBoxGroup>())
+            if (prefab.GetComponentInChildren<HurtBoxGroup>())
             {
                 hbs = grabbedBody.hurtBoxGroup.hurtBoxes;
 

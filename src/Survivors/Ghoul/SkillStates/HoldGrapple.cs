@@ -61,12 +61,12 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 base.PlayAnimation("TentaclePitch, Additive", "TentaclePitch");
                 base.PlayAnimation("TentaclesDown, Override", "GrapplingTentacles");
 
-                var y = moveSpeedStat / moveSpeedCoefficient;
+                var factor = moveSpeedStat / moveSpeedCoefficient;
                 if (moveSpeedStat <= 10.2f)
                 {
-                    y = 0;
+                    factor = 0;
                 }
-                clampedSpeed = 10.15f + y;
+                clampedSpeed = 10.15f + factor;
                
 
                 if (enraged)
@@ -91,8 +91,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                         impactSound = GhoulAssets.swordHitSoundEvent.index,
                         damageType = DamageType.Generic | DamageType.BleedOnHit
                     };
-                    bool isCrit = this.overlapAttack.isCrit;
-                    if (isCrit)
+                    if (this.overlapAttack.isCrit)
                     {
                         this.overlapAttack.damageType = DamageType.Generic | DamageType.SuperBleedOnCrit;
                     }

@@ -68,7 +68,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                     // spikes at 16 degrees, the yaws are 48, 32, 16, 0, -16 and -32, and the
                     // speeds run from 55 to 155 in steps of 20, so the fan is not centred on the
                     // aim.
-                    FireSpikeAuthority(aimRay, 0f, ((float)ShootImpSpike.projectileCount / 2f - (float)i) * ShootImpSpike.projectileYawSpread, ShootImpSpike.projectileSpeed + ShootImpSpike.projectileSpeedPerProjectile * (float)i);
+                    FireSpikeAuthority(aimRay, 0f, (ShootImpSpike.projectileCount / 2f - i) * ShootImpSpike.projectileYawSpread, ShootImpSpike.projectileSpeed + ShootImpSpike.projectileSpeedPerProjectile * i);
                 }
             }
         }

@@ -113,8 +113,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
             UnityEngine.Object.Instantiate(GhoulAssets.bloodDripEffect, base.GetModelChildLocator().FindChild("TentacleBloodSpawn").transform);
 
-            NetworkIdentity i = GetComponent<NetworkIdentity>();
-            if (i) new SyncHeal(i.netId, 15).Send(NetworkDestination.Server);
+            NetworkIdentity networkIdentity = GetComponent<NetworkIdentity>();
+            if (networkIdentity) new SyncHeal(networkIdentity.netId, 15).Send(NetworkDestination.Server);
         }
 
         public override void OnExit()

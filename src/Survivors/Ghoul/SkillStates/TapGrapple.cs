@@ -48,15 +48,15 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 base.PlayAnimation("TentaclePitch, Additive", "TentaclePitch");
                 base.PlayAnimation("TentaclesDown, Override", "GrapplingTentacles");
 
-                var y = moveSpeedStat / moveSpeedCoefficient;
+                var factor = moveSpeedStat / moveSpeedCoefficient;
 
                 Util.PlaySound("Play_Ghoul_Tendril_Grow", gameObject);
 
                 if (moveSpeedStat <= 10.2f)
                 {
-                    y = 0;
+                    factor = 0;
                 }
-                clampedSpeed = 8.1f + y;
+                clampedSpeed = 8.1f + factor;
                 if (enraged) speedCoefficient = enragedSpeedMulti;
 
                 HitBoxGroup hitBoxGroup = null;
@@ -78,8 +78,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                     impactSound = GhoulAssets.swordHitSoundEvent.index,
                     damageType = DamageType.Generic | DamageType.BleedOnHit
                 };
-                bool isCrit = this.overlapAttack.isCrit;
-                if (isCrit)
+                if (this.overlapAttack.isCrit)
                 {
                     this.overlapAttack.damageType = DamageType.Generic | DamageType.SuperBleedOnCrit;
                 }

@@ -25,15 +25,14 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
             }
             else
             {
-                Vector3 vector = riddenCollider.bounds.center;
+                Vector3 anchorPosition = riddenCollider.bounds.center;
 
-                vector.y = riddenCollider.bounds.max.y;
+                anchorPosition.y = riddenCollider.bounds.max.y;
 
                 Vector3 offset = new Vector3(0f, -0.7f, -0.3f);
                 _anchor = new GameObject("ghoulAnchor");
                 _anchor.transform.SetParent(riddenCollider.transform);
-                _anchor.transform.position = vector;
-                string ridingHurtbox = riddenBody.hurtBoxGroup.mainHurtBox.healthComponent.gameObject.name;
+                _anchor.transform.position = anchorPosition;
                 _anchor.transform.localPosition = offset;
 
                 _modelTransform = GetModelTransform();
@@ -48,10 +47,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
         private Collider findClosestHurtbox()
         {
             if (riddenBody.hurtBoxGroup == null) return null;
-            string ridingHurtbox = riddenBody.hurtBoxGroup.mainHurtBox.healthComponent.gameObject.name;
+            string bodyName = riddenBody.hurtBoxGroup.mainHurtBox.healthComponent.gameObject.name;
 
-            ridingHurtbox = ridingHurtbox.Replace("(Clone)", "");
-            GameObject prefab = BodyCatalog.FindBodyPrefab(ridingHurtbox);
+            bodyName = bodyName.Replace("(Clone)", "");
+            GameObject prefab = BodyCatalog.FindBodyPrefab(bodyName);
             if (!prefab) return null;
 
             HurtBox[] hbgList = null;
@@ -98,7 +97,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
             base.FixedUpdate();
             if (riddenBody.healthComponent.alive)
             {
-                if ((bool)isAuthority && characterMotor)
+                if (isAuthority && characterMotor)
                 {
                     characterMotor.moveDirection = Vector3.zero;
                     characterMotor.velocity = Vector3.zero;
@@ -123,17 +122,17 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
 
         private void UpdateRidingPosition(bool fixedUpdate = false)
         {
-            Vector3 vector = Vector3.Lerp(_initialPosition, _anchor.transform.position, fixedAge * 3f);
-            vector = Vector3.Lerp(_lastPosition, vector, 0.5f);
+            Vector3 ridingPosition = Vector3.Lerp(_initialPosition, _anchor.transform.position, fixedAge * 3f);
+            ridingPosition = Vector3.Lerp(_lastPosition, ridingPosition, 0.5f);
 
-            characterMotor.Motor.SetPosition(vector, true);
-            if ((bool)_modelTransform)
+            characterMotor.Motor.SetPosition(ridingPosition, true);
+            if (_modelTransform)
             {
-                _modelTransform.position = vector;
+                _modelTransform.position = ridingPosition;
                 _modelTransform.LookAt(_anchor.transform.position);
                 characterDirection.forward = _anchor.transform.forward;
             }
-            _lastPosition = vector;
+            _lastPosition = ridingPosition;
         }
 
         public override void OnExit()
@@ -155,10 +154,10 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
         public override void OnDeserialize(NetworkReader reader)
         {
             base.OnDeserialize(reader);
-            GameObject gameObject = reader.ReadGameObject();
-            if ((bool)gameObject)
+            GameObject riddenObject = reader.ReadGameObject();
+            if (riddenObject)
             {
-                riddenBody = gameObject.GetComponent<CharacterBody>();
+                riddenBody = riddenObject.GetComponent<CharacterBody>();
             }
         }
 

@@ -22,8 +22,6 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates.Cling
         public override void OnEnter()
         {
             base.OnEnter();
-            ChildLocator modelChildLocator = GetModelChildLocator();
-
             PlayAnimation("FullBody, Underride", "Riding", "RidingClimb.playbackRate", 0.4f);
             GetModelAnimator().SetBool("Riding", true);
 
