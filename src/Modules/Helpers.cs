@@ -16,10 +16,10 @@ namespace GhoulMod.Modules
             {
                 foreach (PlayerCharacterMasterController instance in PlayerCharacterMasterController.instances)
                 {
-                    if ((Object)instance != (Object)null && (Object)instance.networkUser != (Object)null)
+                    if (instance != null && instance.networkUser != null)
                     {
                         GameObject bodyPrefab = BodyCatalog.GetBodyPrefab(instance.networkUser.bodyIndexPreference);
-                        if (bodyPrefab && (Object)bodyPrefab.GetComponent<GhoulWeaponComponent>() != (Object)null)
+                        if (bodyPrefab && bodyPrefab.GetComponent<GhoulWeaponComponent>() != null)
                         {
                             if (instance.hasAuthority)
                             {
@@ -80,11 +80,11 @@ namespace GhoulMod.Modules
             public void OnReceived()
             {
                 GameObject bodyObject = Util.FindNetworkObject(netId);
-                if (!(bool)bodyObject) return;
-                if ((bool)bodyObject.GetComponent<CharacterBody>() && !bodyObject.GetComponent<CharacterBody>().isPlayerControlled) return;
+                if (!bodyObject) return;
+                if (bodyObject.GetComponent<CharacterBody>() && !bodyObject.GetComponent<CharacterBody>().isPlayerControlled) return;
 
                 HealthComponent healthComponent = bodyObject.GetComponent<HealthComponent>();
-                if ((bool)healthComponent) healthComponent.HealFraction(healFraction * .01f, default(ProcChainMask));
+                if (healthComponent) healthComponent.HealFraction(healFraction * .01f, default(ProcChainMask));
             }
 
             public void Serialize(NetworkWriter writer)

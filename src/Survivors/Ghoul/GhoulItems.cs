@@ -39,8 +39,6 @@ namespace GhoulMod.Survivors.Ghoul
             mutationTier.tier = (ItemTier)11;
             mutationTier._tier = (ItemTier)11;
             mutationTier.isDroppable = false;
-            mutationTier.canScrap = false;
-            mutationTier.canRestack = false;
             mutationTier.colorIndex = ColorCatalog.ColorIndex.Blood;
             mutationTier.darkColorIndex = ColorCatalog.ColorIndex.Blood;
             mutationTier.pickupRules = ItemTierDef.PickupRules.Default;

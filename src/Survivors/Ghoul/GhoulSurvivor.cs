@@ -172,7 +172,7 @@ namespace GhoulMod.Survivors.Ghoul
             AddMiscSkill();
             AddPrimarySkills();
             AddSecondarySkills();
-            AddUtiitySkills();
+            AddUtilitySkills();
             AddSpecialSkills();
         }
 
@@ -228,7 +228,7 @@ namespace GhoulMod.Survivors.Ghoul
         {
             Skills.CreateGenericSkillWithSkillFamily(bodyPrefab, SkillSlot.Primary);
 
-            SteppedSkillDef teheneous = Skills.CreateSkillDef<SteppedSkillDef>(new SkillDefInfo
+            SteppedSkillDef stabSkillDef = Skills.CreateSkillDef<SteppedSkillDef>(new SkillDefInfo
             (
                 "GhoulStab",
                 GHOUL_PREFIX + "PRIMARY_STAB_NAME",
@@ -239,10 +239,10 @@ namespace GhoulMod.Survivors.Ghoul
                 true
             ));
 
-            teheneous.keywordTokens = new string[] { GHOUL_PREFIX + "KEYWORD_GHOUL_N1", GHOUL_PREFIX + "KEYWORD_GHOUL_E1" };
-            teheneous.stepCount = 2;
-            teheneous.stepGraceDuration = 0.5f;
-            teheneous.cancelSprintingOnActivation = true;
+            stabSkillDef.keywordTokens = new string[] { GHOUL_PREFIX + "KEYWORD_GHOUL_N1", GHOUL_PREFIX + "KEYWORD_GHOUL_E1" };
+            stabSkillDef.stepCount = 2;
+            stabSkillDef.stepGraceDuration = 0.5f;
+            stabSkillDef.cancelSprintingOnActivation = true;
 
             tendrilSlapDef = Skills.CreateSkillDef<SteppedSkillDef>(new SkillDefInfo
             (
@@ -259,7 +259,7 @@ namespace GhoulMod.Survivors.Ghoul
             tendrilSlapDef.stepGraceDuration = 0.5f;
             tendrilSlapDef.cancelSprintingOnActivation = true;
 
-            Skills.AddPrimarySkills(bodyPrefab, teheneous);
+            Skills.AddPrimarySkills(bodyPrefab, stabSkillDef);
         }
 
         private void AddSecondarySkills()
@@ -346,7 +346,7 @@ namespace GhoulMod.Survivors.Ghoul
                 Skills.AddSecondarySkills(bodyPrefab, altHook);
         }
 
-        private void AddUtiitySkills()
+        private void AddUtilitySkills()
         {
             Skills.CreateGenericSkillWithSkillFamily(bodyPrefab, SkillSlot.Utility);
 
@@ -609,8 +609,7 @@ namespace GhoulMod.Survivors.Ghoul
         public override void InitializeSkins()
         {
             ModelSkinController skinControllerBody = prefabCharacterModel.gameObject.AddComponent<ModelSkinController>();
-            ModelSkinController skinControllerDisplay = displayPrefab.gameObject.AddComponent<ModelSkinController>(); ;
-            ChildLocator childLocator = prefabCharacterModel.GetComponent<ChildLocator>();
+            ModelSkinController skinControllerDisplay = displayPrefab.gameObject.AddComponent<ModelSkinController>();
 
             CharacterModel.RendererInfo[] defaultRenderers = prefabCharacterModel.baseRendererInfos;
 
@@ -746,7 +745,6 @@ namespace GhoulMod.Survivors.Ghoul
 
         private void AddHooks()
         {
-            GhoulWeaponComponent wep = bodyPrefab.GetComponent<GhoulWeaponComponent>();
             R2API.RecalculateStatsAPI.GetStatCoefficients += RecalculateStatsAPI_GetStatCoefficients;
             HUD.onHudTargetChangedGlobal += HUD_onHudTargetChangedGlobal;
             On.RoR2.UI.CharacterSelectController.Awake += CharacterSelectController_Awake;
@@ -766,8 +764,8 @@ namespace GhoulMod.Survivors.Ghoul
                 {
                     damageReport.victimBody.GetComponent<GhoulWeaponComponent>().blockedDamage += damageReport.damageDealt * 0.8f;
                     float value = damageReport.damageDealt * 1.4f * damageReport.victimBody.GetComponent<GhoulWeaponComponent>().takeDamageCoefficient;
-                    float num1 = Mathf.Clamp(value, 0f, damageReport.victimBody.GetComponent<GhoulWeaponComponent>().rageThreshold * 0.3f);
-                    damageReport.victimBody.GetComponent<GhoulWeaponComponent>().rageValue += num1;
+                    float clampedRage = Mathf.Clamp(value, 0f, damageReport.victimBody.GetComponent<GhoulWeaponComponent>().rageThreshold * 0.3f);
+                    damageReport.victimBody.GetComponent<GhoulWeaponComponent>().rageValue += clampedRage;
                 }
                 else
                 {

@@ -17,12 +17,12 @@ namespace GhoulMod.Survivors.Ghoul.Achievements
         {
             get
             {
-                float num = 0f;
+                float runTime = 0f;
                 if (Run.instance)
                 {
-                    num = Run.instance.GetRunStopwatch() ;
+                    runTime = Run.instance.GetRunStopwatch() ;
                 }
-                return num - thresholdTime;
+                return runTime - thresholdTime;
             }
         }
 
@@ -41,14 +41,14 @@ namespace GhoulMod.Survivors.Ghoul.Achievements
         // returns true when player arrives to the moon where Mithrix's is
         private bool CheckMoonScene()
         {
-            bool flag = false;
+            bool isMoonScene = false;
 
             if (SceneCatalog.mostRecentSceneDef == requiredSceneDef)
             {
-                flag = true;
+                isMoonScene = true;
             }
 
-            return flag;
+            return isMoonScene;
         }
 
         private void OnReachedState(On.RoR2.SceneDirector.orig_Start orig, SceneDirector self)

@@ -15,8 +15,8 @@ namespace GhoulMod.Survivors.Ghoul.Components
         }
         public void Roar()
         {
-            ModelSkinController component = GetComponent<ModelSkinController>();
-            if (component.skins[component.currentSkinIndex].nameToken.Contains("MASTERY")) Util.PlaySound("Play_Ghoul_Kaneki_Roar", base.gameObject);
+            ModelSkinController skinController = GetComponent<ModelSkinController>();
+            if (skinController.skins[skinController.currentSkinIndex].nameToken.Contains("MASTERY")) Util.PlaySound("Play_Ghoul_Kaneki_Roar", base.gameObject);
             else Util.PlaySound("Play_Ghoul_Roar", base.gameObject);
         }
     }

@@ -31,8 +31,8 @@ namespace GhoulMod.Survivors.Ghoul.Components
         }
         public void RoarSFX()
         {
-            ModelSkinController component = GetComponent<ModelSkinController>();
-            if (component.skins[component.currentSkinIndex].nameToken.Contains("MASTERY")) roarSFX = Util.PlaySound("Play_Ghoul_Kaneki_Roar", base.gameObject);
+            ModelSkinController skinController = GetComponent<ModelSkinController>();
+            if (skinController.skins[skinController.currentSkinIndex].nameToken.Contains("MASTERY")) roarSFX = Util.PlaySound("Play_Ghoul_Kaneki_Roar", base.gameObject);
             else roarSFX = Util.PlaySound("Play_Ghoul_Roar", base.gameObject);
 
             StartScreenShake();

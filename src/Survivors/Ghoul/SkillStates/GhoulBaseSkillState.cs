@@ -11,9 +11,9 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             get
             {
-                var mesh = GetModelTransform().GetComponent<ModelSkinController>();
+                var skinController = GetModelTransform().GetComponent<ModelSkinController>();
 
-                if (Helpers.isLocalUserGhoul && mesh.skins[mesh.currentSkinIndex].nameToken.Contains("MASTERY"))
+                if (Helpers.isLocalUserGhoul && skinController.skins[skinController.currentSkinIndex].nameToken.Contains("MASTERY"))
                 {
                     return true;
                 }

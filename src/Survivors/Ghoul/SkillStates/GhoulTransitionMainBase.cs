@@ -12,8 +12,8 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             get
             {
-                ModelSkinController component = GetModelTransform().GetComponent<ModelSkinController>();
-                if (Modules.Helpers.isLocalUserGhoul && component.skins[component.currentSkinIndex].nameToken.Contains("MASTERY"))
+                ModelSkinController skinController = GetModelTransform().GetComponent<ModelSkinController>();
+                if (Modules.Helpers.isLocalUserGhoul && skinController.skins[skinController.currentSkinIndex].nameToken.Contains("MASTERY"))
                 {
                     return true;
                 }
