@@ -108,7 +108,7 @@ namespace ModdedEntityStates.Ghoul
             attack = new BlastAttack
             {
                 attacker = base.gameObject,
-                baseDamage = this.damageStat * 6,
+                baseDamage = this.damageStat * GhoulStaticValues.altGrappleSlamDamageCoefficient,
                 baseForce = blastForce,
                 bonusForce = blastBonusForce,
                 crit = base.RollCrit(),

@@ -30,6 +30,6 @@ namespace GhoulMod.Survivors.Ghoul
 
         public const float bingeDamageCoefficient = 2.8f;
 
-        public const float impSpikeDamageCoeffiecient = 2.5f;
+        public const float impSpikeDamageCoefficient = 2.5f;
     }
 }

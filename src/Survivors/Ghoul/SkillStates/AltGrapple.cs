@@ -152,7 +152,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             distance = Vector3.Distance(base.characterBody.corePosition, latchPos);
             angle = latchPos.y - base.characterBody.corePosition.y;
-            clampedAngle = ((angle / 58f) / 2f) + 0.5f;
+            clampedAngle = ((angle / GhoulStaticValues.grappleRange) / 2f) + 0.5f;
             this.GetModelAnimator().SetFloat("aimPitchCached", clampedAngle);
             this.GetModelAnimator().SetFloat("TendrilDistance", distance);
         }

@@ -30,7 +30,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 inflictor = base.gameObject,
                 teamIndex = base.GetTeam(),
                 procCoefficient = 3f,
-                damage = 2f * this.damageStat,
+                damage = GhoulStaticValues.altGrappleDamageCoefficient * this.damageStat,
                 isCrit = base.RollCrit(),
                 hitBoxGroup = hitBoxGroup,
                 hitEffectPrefab = GhoulAssets.swordHitImpactEffect,

@@ -16,7 +16,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
 
         private float duration;
 
-        public static float range = 58f;
+        public static float range = GhoulStaticValues.grappleRange;
         public static float minDistance = 4f;
         public static float dodgeFOV = DodgeState.dodgeFOV;
 

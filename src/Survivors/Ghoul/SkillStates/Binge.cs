@@ -17,7 +17,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             this.hitboxGroupName = "GrappleGroup";
 
             this.damageType = DamageTypeCombo.GenericSpecial;
-            this.damageCoefficient = 2.8f;
+            this.damageCoefficient = GhoulStaticValues.bingeDamageCoefficient;
             this.procCoefficient = 1f;
             this.pushForce = 300f;
             this.bonusForce = Vector3.zero;

@@ -21,7 +21,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             this.hitboxGroupName = "BlockCounterGroup";
 
             this.damageType = DamageTypeCombo.GenericUtility;
-            this.damageCoefficient = 4f;
+            this.damageCoefficient = GhoulStaticValues.blockCounterDamageCoefficient;
             this.procCoefficient = 1f;
             this.pushForce = 300f;
             this.bonusForce = Vector3.zero;

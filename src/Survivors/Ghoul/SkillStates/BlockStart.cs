@@ -86,7 +86,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         }
         public virtual EntityState NextSkill()
         {
-            return new EnragedSpin { initialSpeed = speed, baseDamageCoefficient = 3.4f };
+            return new EnragedSpin { initialSpeed = speed, baseDamageCoefficient = GhoulStaticValues.spinWeakDamageCoefficient };
         }
         public override void OnExit()
         {

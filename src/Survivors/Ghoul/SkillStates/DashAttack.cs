@@ -12,7 +12,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
     public class DashAttack : BaseSkillState
     {
 		public static float drainAmt = 0.07f;
-		public static float damageCoefficient = 6.25f;
+		public static float damageCoefficient = GhoulStaticValues.feedingDamageCoefficient;
 		public static float procCoefficient = 1f;
 		public static float baseDuration = 0.7f;
 		public static float firePercentTime = 0.6f;

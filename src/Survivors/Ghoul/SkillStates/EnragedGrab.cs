@@ -44,7 +44,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                 attacker = gameObject,
                 inflictor = gameObject,
                 teamIndex = GetTeam(),
-                damage = 5f*damageStat,
+                damage = GhoulStaticValues.grabChompDamageCoefficient*damageStat,
                 isCrit = RollCrit(),
                 hitBoxGroup = hitBoxGroup,
                 damageType = DamageTypeCombo.GenericSecondary,

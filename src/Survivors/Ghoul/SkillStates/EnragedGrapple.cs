@@ -69,7 +69,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                     inflictor = base.gameObject,
                     teamIndex = base.GetTeam(),
                     procCoefficient = 3f,
-                    damage = 1.2f * this.damageStat,
+                    damage = GhoulStaticValues.grappleAttackDamageCoefficient * this.damageStat,
                     isCrit = base.RollCrit(),
                     hitBoxGroup = hitBoxGroup,
                     hitEffectPrefab = GhoulAssets.swordHitImpactEffect,
@@ -118,7 +118,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             // Maps the vertical offset to an animator value: +58 gives 1, 0 gives 0.5 and -58
             // gives 0, and a target 29 units above gives 0.75. Nothing clamps it, so larger
             // offsets fall outside 0..1.
-            clampedAngle = angle / 58f / 2f +.5f;
+            clampedAngle = angle / GhoulStaticValues.grappleRange / 2f +.5f;
             GetModelAnimator().SetFloat("aimPitchCached", clampedAngle);
             GetModelAnimator().SetFloat("TendrilDistance", distance);
         }

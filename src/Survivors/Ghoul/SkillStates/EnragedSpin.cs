@@ -27,7 +27,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         /// <summary>
         /// BlockStart overrides both initialSpeed and this coefficient when it creates the spin.
         /// </summary>
-        public float baseDamageCoefficient = 4f;
+        public float baseDamageCoefficient = GhoulStaticValues.spinDamageCoefficient;
         public GameObject blinkPrefab = BlinkState.blinkPrefab;
         private Vector3 moveDir;
         private Vector3 prevVel;

@@ -16,7 +16,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         public float baseMulti = 0.1f;
         private float drainRate;
         private float drainMulti = 1f;
-        private float range = 58f;
+        private float range = GhoulStaticValues.grappleRange;
 
         public static float enrageHealthCoefficient = 0.9f;
 

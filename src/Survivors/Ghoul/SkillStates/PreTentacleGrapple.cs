@@ -10,7 +10,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
     public class PreTentacleGrapple : BaseSkillState
     {
         public static float minHold = 0.195f;
-        public static float range = 58f;
+        public static float range = GhoulStaticValues.grappleRange;
         private Vector3 validLatchPos;
         private GameObject enrageTarget;
         private GhoulWeaponComponent wep;

@@ -24,7 +24,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         /// </summary>
         public static float selfForce = -18f;
         public static float forceMagnitude = 16f;
-        public static float damageCoefficient = 2.5f;
+        public static float damageCoefficient = GhoulStaticValues.impSpikeDamageCoefficient;
         public static float projectileSpeed = 55f;
         public static float projectileSpeedPerProjectile = 20f;
         public static float upwardSpeed = 25f;

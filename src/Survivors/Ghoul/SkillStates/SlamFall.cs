@@ -103,7 +103,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             var blastAttack = new BlastAttack
             {
                 attacker = gameObject,
-                baseDamage = damageStat * 12f,
+                baseDamage = damageStat * GhoulStaticValues.slamDamageCoefficient,
                 baseForce = blastForce,
                 bonusForce = blastBonusForce,
                 crit = RollCrit(),

@@ -26,7 +26,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
             this.hitboxGroupName = "StabGroup";
 
             this.damageType = DamageType.BleedOnHit;
-            this.damageCoefficient = 1.8f;
+            this.damageCoefficient = GhoulStaticValues.hungryStabDamageCoefficient;
             this.procCoefficient = 1f;
             this.pushForce = 300f;
             this.bonusForce = Vector3.zero;

@@ -71,7 +71,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
                     inflictor = base.gameObject,
                     teamIndex = base.GetTeam(),
                     procCoefficient = 3f,
-                    damage = 1.2f * this.damageStat,
+                    damage = GhoulStaticValues.grappleAttackDamageCoefficient * this.damageStat,
                     isCrit = base.RollCrit(),
                     hitBoxGroup = hitBoxGroup,
                     hitEffectPrefab = GhoulAssets.swordHitImpactEffect,
@@ -140,7 +140,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
             distance = Vector3.Distance(base.characterBody.corePosition, latchPos);
             angle = latchPos.y - base.characterBody.corePosition.y;
-            clampedAngle = (angle/58)/2+0.5f;
+            clampedAngle = (angle/GhoulStaticValues.grappleRange)/2+0.5f;
             base.GetModelAnimator().SetFloat("aimPitchCached", clampedAngle);
             base.GetModelAnimator().SetFloat("TendrilDistance", distance);
         }

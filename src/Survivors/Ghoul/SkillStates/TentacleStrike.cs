@@ -21,7 +21,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
 			hitboxGroupName = "StabGroup";
 			damageType = DamageTypeCombo.GenericPrimary;
-			damageCoefficient = 2.6f;
+			damageCoefficient = GhoulStaticValues.tentacleDamageCoefficient;
 			procCoefficient = 1f;
 			pushForce = 300f;
 			bonusForce = Vector3.zero;

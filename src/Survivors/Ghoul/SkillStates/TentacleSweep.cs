@@ -13,7 +13,7 @@ namespace GhoulMod.Survivors.Ghoul.SkillStates
         {
 			hitboxGroupName = "SweepGroup";
 			damageType = DamageTypeCombo.GenericPrimary;
-			damageCoefficient = 3.6f;
+			damageCoefficient = GhoulStaticValues.tentacleSweepDamageCoefficient;
 			procCoefficient = 1f;
 			pushForce = 300f;
 			bonusForce = Vector3.zero;
