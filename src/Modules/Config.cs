@@ -78,15 +78,13 @@ namespace GhoulMod.Modules
             // type are bound but get no control.
             if (entry is ConfigEntry<float>)
             {
-                var val = entry as ConfigEntry<float>;
-                ModSettingsManager.AddOption(new SliderOption(val, new SliderConfig() { min = min, max = max, formatString = "{0:0.00}" , restartRequired = restartRequired }));
+                ModSettingsManager.AddOption(new SliderOption(entry as ConfigEntry<float>, new SliderConfig() { min = min, max = max, formatString = "{0:0.00}" , restartRequired = restartRequired }));
 
             }
 
             if (entry is ConfigEntry<int>)
             {
-                var val = entry as ConfigEntry<int>;
-                ModSettingsManager.AddOption(new IntSliderOption(val, new IntSliderConfig() { min = (int)min, max = (int)max , restartRequired = restartRequired }));
+                ModSettingsManager.AddOption(new IntSliderOption(entry as ConfigEntry<int>, new IntSliderConfig() { min = (int)min, max = (int)max , restartRequired = restartRequired }));
 
             }
 
